@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+
+using TorveTec.Core.Models;
+
+namespace TorveTec.Core.Pdf;
+
+/// <summary>Conte&uacute;do extra&iacute;do de uma p&aacute;gina, ainda n&atilde;o preparado para comparar.</summary>
+internal sealed class PageContent
+{
+    /// <summary>
+    /// Page number as given by the reader; this code never reads it.
+    /// </summary>
+    public int Number { get; init; }
+
+    public double Width { get; init; }
+
+    public double Height { get; init; }
+
+    public List<LineInfo> Lines { get; init; } = [];
+
+    /// <summary>Linhas que pertenciam a cabeçalho/rodapé/marca d&apos;&aacute;gua e sa&iacute;ram do corpo.</summary>
+    public List<LineInfo> Removed { get; } = [];
+
+    public List<Models.ExtractedImage> Images { get; init; } = [];
+
+    public List<Models.ExtractedShape> Shapes { get; init; } = [];
+
+    public List<ExtractedWord> Words { get; init; } = [];
+}
