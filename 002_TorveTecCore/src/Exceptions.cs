@@ -32,6 +32,12 @@ public sealed class PdfIncorrectPasswordException : PdfConversionException
 /// <summary>El PDF no tiene texto extraíble (escaneado).</summary>
 public sealed class PdfNoTextException : PdfConversionException
 {
+    public PdfNoTextException(int pageCount)
+        : base(PdfProblem.NoExtractableText, "El PDF no tiene texto que se pueda extraer.")
+    {
+        PageCount = pageCount;
+    }
+
     public int PageCount { get; }
 }
 

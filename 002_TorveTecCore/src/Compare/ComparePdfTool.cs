@@ -1,7 +1,6 @@
 using TorveTec.Core.Compare.Models;
 using TorveTec.Core.Compare.Reports;
 using TorveTec.Core.Pdf;
-using TorveTec.Core.Positions;
 using TorveTec.Core.Tools.Abstractions;
 
 namespace TorveTec.Core.Compare;

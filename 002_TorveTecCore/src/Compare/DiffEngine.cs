@@ -163,7 +163,7 @@ public static class DiffEngine
     {
         // Each block key becomes one text line, so the diff indices returned here are block
         // indices, matching Region's contract.
-        var diff = new Differ().CreateLineDiffs(Join(a), Join(b), ignoreWhiteSpace: false);
+        var diff = new Differ().CreateLineDiffs(Join(a), Join(b), ignoreWhitespace: false);
         return diff.DiffBlocks
             .Select(block => new Region(block.DeleteStartA, block.DeleteCountA, block.InsertStartB, block.InsertCountB))
             .ToList();
@@ -207,7 +207,7 @@ public static class DiffEngine
         var inline = new Differ().CreateLineDiffs(
             string.Join('\n', wordsA.Select(w => w.Key)),
             string.Join('\n', wordsB.Select(w => w.Key)),
-            ignoreWhiteSpace: false);
+            ignoreWhitespace: false);
 
         foreach (var block in inline.DiffBlocks)
         {

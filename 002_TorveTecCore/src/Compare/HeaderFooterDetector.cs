@@ -129,7 +129,7 @@ public static partial class HeaderFooterDetector
     /// This is anchored at both ends and is tested against the trimmed line, so "Page 3" matches
     /// but "See page 3" does not.
     /// </summary>
-    [GeneratedRegex(@"^(?:p[áa]g(?:ina)?\.?\s*)?\d{1,4}(?:\s*(?:/|de|of)\s*\d{1,4})?$",
+    [GeneratedRegex(@"^(?:p(?:[áa]g(?:ina)?|age)?\.?\s*)?\d{1,4}(?:\s*(?:/|de|of)\s*\d{1,4})?$",
         RegexOptions.IgnoreCase)]
     private static partial Regex PageNumber();
 

@@ -146,10 +146,10 @@ internal static class ColumnLayout
         List<LineInfo> second = [];
         foreach (LineInfo line in lines)
         {
-            // Rotated lines and lines with no segment crossing the gutter (headings, full-width
+            // Rotated lines and lines with a segment crossing the gutter (headings, full-width
             // lines) end the current column block and keep their place.
             if (!line.IsUpright
-                || !line.Segments.Any(s => s.Left < to && s.Right > from))
+                || line.Segments.Any(s => s.Left < to && s.Right > from))
             {
                 // Flushing before the spanning line keeps column text above it from moving below
                 // it.

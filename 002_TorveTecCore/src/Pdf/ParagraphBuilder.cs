@@ -238,7 +238,7 @@ internal static partial class ParagraphBuilder
         return new ExtractedBlock
         {
             Text = text,
-            Kind = isTableOfContents ? BlockKind.TableOfContents : isListItem ? BlockKind.ListItem : isHeading ? BlockKind.Heading : BlockKind.Paragraph,
+            Kind = isTableOfContents ? BlockKind.ContentsEntry : isListItem ? BlockKind.ListItem : isHeading ? BlockKind.Heading : BlockKind.Paragraph,
             Level = isHeading ? LevelOf(numbered, size, medianFontSize) : 0,
             FontSize = Math.Round(size, 1),
             IsBold = bold,

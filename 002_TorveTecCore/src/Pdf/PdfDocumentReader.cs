@@ -164,11 +164,14 @@ public sealed class PdfDocumentReader
     /// </summary>
     private static List<ExtractedPage> JoinTablesAcrossPages(List<ExtractedPage> pages)
     {
-        // Joins chain: after page i is rewritten, the next iteration reads it back as before, so a
-        // table spanning three pages grows into the first page's table one page at a time.
+        // Joins chain: a page left with no table of its own after a join hands on to the page that
+        // holds the table, so a table spanning three pages grows into the first page's table one
+        // page at a time.
+        var continuedFrom = new int?[pages.Count];
         for (var i = 1; i < pages.Count; i++)
         {
-            var before = pages[i - 1];
+            var beforeIndex = pages[i - 1].Tables.Count == 0 && continuedFrom[i - 1] is { } owner ? owner : i - 1;
+            var before = pages[beforeIndex];
             var after = pages[i];
             if (before.Tables.Count == 0 || after.Tables.Count == 0)
             {
@@ -223,10 +226,14 @@ public sealed class PdfDocumentReader
 
             // The merged table keeps the tail's geometry, widths, rules and header settings; the
             // rows taken from the continuation page carry none of their own layout forward.
-            pages[i - 1] = Replace(before, [.. before.Tables.Take(before.Tables.Count - 1), merged]);
+            pages[beforeIndex] = Replace(before, [.. before.Tables.Take(before.Tables.Count - 1), merged]);
             // The continuation page keeps its remaining tables and is marked
             // as flowing on from the previous one.
             pages[i] = Replace(after, [.. after.Tables.Skip(1)], flowsFromPrevious: true);
+            if (pages[i].Tables.Count == 0)
+            {
+                continuedFrom[i] = beforeIndex;
+            }
         }
 
         return pages;

@@ -83,20 +83,20 @@ internal static partial class RunningContentFilter
                 if (!top && !bottom)
                     continue;
 
-                string normalized = Normalize(line.Text);
-                // Every text that reached the threshold is removed, not just the one kept as
-                // header or footer text.
-                if (top && headers.ContainsKey(normalized) || bottom && footers.ContainsKey(normalized))
-                {
-                    removed.Add(line);
-                    continue;
-                }
-
                 // Page numbers are matched on the raw trimmed text, not the normalized form, and
                 // only inside the top or bottom band.
                 if (PageNumber().IsMatch(line.Text.Trim()))
                 {
                     pageNumbers = true;
+                    removed.Add(line);
+                    continue;
+                }
+
+                string normalized = Normalize(line.Text);
+                // Every text that reached the threshold is removed, not just the one kept as
+                // header or footer text.
+                if (top && headers.ContainsKey(normalized) || bottom && footers.ContainsKey(normalized))
+                {
                     removed.Add(line);
                 }
             }
@@ -137,6 +137,8 @@ internal static partial class RunningContentFilter
             // the threshold alone; texts shorter than 6 characters are never counted.
             foreach (string normalized in page.Lines
                 .Where(line => line.IsUpright && (top ? line.Top <= limit : line.Top >= limit))
+                // A page label is numbering, not header or footer text.
+                .Where(line => !PageNumber().IsMatch(line.Text.Trim()))
                 .Select(line => Normalize(line.Text))
                 .Where(text => text.Length >= 6)
                 .Distinct(StringComparer.Ordinal))
@@ -232,8 +234,8 @@ internal static partial class RunningContentFilter
     /// <summary>SHA-256 em hexadecimal, para decidir se as imagens são as mesmas.</summary>
     private static string Hash(byte[] bytes) => Convert.ToHexString(SHA256.HashData(bytes));
 
-    /// <summary>Um número de página: &ldquo;12&rdquo;, &ldquo;Página 12&rdquo; ou &ldquo;12/30&rdquo;.</summary>
-    [GeneratedRegex(@"^(?:p[áa]g(?:ina)?\.?\s*)?\d{1,4}(?:\s*(?:/|de|of)\s*\d{1,4})?$",
+    /// <summary>Um número de página: &ldquo;12&rdquo;, &ldquo;Página 12&rdquo;, &ldquo;Page 3 of 10&rdquo; ou &ldquo;12/30&rdquo;.</summary>
+    [GeneratedRegex(@"^(?:p(?:[áa]g(?:ina)?|age)?\.?\s*)?\d{1,4}(?:\s*(?:/|de|of)\s*\d{1,4})?$",
         RegexOptions.IgnoreCase)]
     private static partial Regex PageNumber();
 

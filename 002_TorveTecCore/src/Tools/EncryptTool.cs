@@ -36,8 +36,10 @@ public sealed class EncryptTool : PdfTool<EncryptRequest>
             progress?.Report(0.1);
 
             // The source is opened with request.Password, which is the source document's own
-            // password, not the new UserPassword being applied.
-            using var document = PdfSharpGate.Open(request.SourcePath, request.Password!, PdfDocumentOpenMode.Modify);
+            // password, not the new UserPassword being applied. Import mode with the pages copied
+            // accepts the source's user password, which Modify mode would refuse.
+            using var source = PdfSharpGate.Open(request.SourcePath, request.Password ?? string.Empty, PdfDocumentOpenMode.Import);
+            using var document = PdfObjects.CopyOf(source);
 
             PdfSecuritySettings settings = document.SecuritySettings;
             settings.UserPassword = request.UserPassword;

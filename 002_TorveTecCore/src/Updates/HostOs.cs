@@ -1,4 +1,4 @@
 namespace TorveTec.Core.Updates;
 
 /// <summary>The operating system, for choosing a release asset.</summary>
-public enum HostOs { Windows, Linux, Android, Other }
+public enum HostOs { Windows, Linux, Android, MacOs, Other }

@@ -26,7 +26,10 @@ public static class CompareReportPdfWriter
         CancellationToken cancellationToken = default)
     {
         var result = info.Result;
-        using var document = PdfSharpGate.Open(result.DocumentB.Path, passwordB);
+        // Import mode with the pages copied opens B with its user password too; modifying it in
+        // place would need the owner password.
+        using var source = PdfSharpGate.Open(result.DocumentB.Path, passwordB ?? string.Empty, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Import);
+        using var document = PdfObjects.CopyOf(source);
         foreach (var change in result.Changes)
         {
             cancellationToken.ThrowIfCancellationRequested();
@@ -36,7 +39,7 @@ public static class CompareReportPdfWriter
         // still match the newer document; inserting it first would shift every page by one.
         Cover(document, info);
         // Protection is reapplied last so the saved copy keeps the newer document's password.
-        PdfObjects.Reprotect(document, passwordB);
+        PdfObjects.Reprotect(document, source, passwordB ?? string.Empty);
 
         var directory = Path.GetDirectoryName(outputPath);
         if (!string.IsNullOrEmpty(directory))

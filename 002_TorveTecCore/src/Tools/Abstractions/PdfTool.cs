@@ -34,7 +34,7 @@ public abstract class PdfTool<TRequest> : IPdfTool
         }
 
         // A tool that writes one file must not overwrite the document it reads.
-        if (typed is ISingleFileRequest output && IsSamePath(output.OutputPath, typed.SourcePath))
+        if (typed is ISingleFileRequest output && OutputPath.IsSamePath(output.OutputPath, typed.SourcePath))
         {
             throw new PdfOutputIsSourceException();
         }
@@ -42,34 +42,6 @@ public abstract class PdfTool<TRequest> : IPdfTool
         // RunAsync can rely on the source existing at the time of this check and on a single-file
         // output not naming the source.
         return RunAsync(typed, progress, cancellationToken);
-    }
-
-    // Compares the spellings the platform treats as the same file.
-    private static bool IsSamePath(string? a, string? b)
-    {
-        // A missing path cannot be compared, so it never counts as the source.
-        if (string.IsNullOrEmpty(a) || string.IsNullOrEmpty(b))
-        {
-            return false;
-        }
-
-        // File names on Windows and macOS are compared case-insensitively by default, so "A.pdf"
-        // and "a.pdf" count as the same file there.
-        StringComparison comparison = OperatingSystem.IsWindows() || OperatingSystem.IsMacOS()
-            ? StringComparison.OrdinalIgnoreCase
-            : StringComparison.Ordinal;
-        try
-        {
-            // GetFullPath resolves relative segments against the current directory, so
-            // "dir/../x.pdf" and "x.pdf" compare as the same file.
-            return string.Equals(Path.GetFullPath(a), Path.GetFullPath(b), comparison);
-        }
-        catch (Exception exception) when (exception is ArgumentException
-            or NotSupportedException or PathTooLongException)
-        {
-            // Not a path we can compare.
-            return false;
-        }
     }
 
     /// <summary>
