@@ -2,6 +2,8 @@ using System;
 using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Media;
 
+namespace CompiledAvaloniaXaml;
+
 public partial class IconResources
 {
     private partial class IconBuilders
@@ -47,6 +49,32 @@ public partial class IconResources
                 ("IcoPaperEdge", "M5.6,6 H13.4 V7 H5.6 Z M5.6,8.6 H13.4 V9.6 H5.6 Z M5.6,11.2 H11 V12.2 H5.6 Z"),
                 ("IcoGreen", "M16.4,12.6 A5.4,5.4 0 1 1 16.4,23.4 A5.4,5.4 0 1 1 16.4,12.6 Z"),
                 ("IcoPaper", "M15.4,19.4 L13.4,17.4 L12.4,18.6 L15.4,21.6 L20.4,16.6 L19.2,15.4 Z"));
+
+        /// <summary>A blank page under a magnifying glass.</summary>
+        public static object BuildDetectBlankIcon(IServiceProvider services)
+            => BuildIcon(services,
+                ("IcoPaper", "M4,2 H15 V20 H4 Z"),
+                ("IcoPaperEdge", "M4,2 H15 V3.4 H4 Z"),
+                ("IcoBlue", "M15,10 A5,5 0 1 1 15,20 A5,5 0 1 1 15,10 Z"),
+                ("IcoPaper", "M15,12 A3,3 0 1 1 15,18 A3,3 0 1 1 15,12 Z"),
+                ("IcoBlue", "M18.2,18.6 L19.6,17.2 L23,20.6 L21.6,22 Z"));
+
+        /// <summary>Two pages side by side, the second with a changed line marked.</summary>
+        public static object BuildCompareIcon(IServiceProvider services)
+            => BuildIcon(services,
+                ("IcoPaper", "M2,4 H11 V20 H2 Z"),
+                ("IcoPaperEdge", "M3.6,7 H9.4 V8 H3.6 Z M3.6,9.6 H9.4 V10.6 H3.6 Z M3.6,12.2 H9.4 V13.2 H3.6 Z M3.6,14.8 H7.6 V15.8 H3.6 Z"),
+                ("IcoPaper", "M13,4 H22 V20 H13 Z"),
+                ("IcoPaperEdge", "M14.6,7 H20.4 V8 H14.6 Z M14.6,12.2 H20.4 V13.2 H14.6 Z M14.6,14.8 H18.6 V15.8 H14.6 Z"),
+                ("IcoAmber", "M14.6,9.4 H20.4 V10.8 H14.6 Z"),
+                ("IcoBlue", "M11.4,2 H12.6 V22 H11.4 Z"));
+
+        /// <summary>A page with a counter-clockwise arrow back to the start.</summary>
+        public static object BuildResetIcon(IServiceProvider services)
+            => BuildIcon(services,
+                ("IcoPaper", "M6,4 H18 V21 H6 Z"),
+                ("IcoPaperEdge", "M8,8 H16 V9 H8 Z M8,17 H13 V18 H8 Z"),
+                ("IcoGreen", "M12,10 A3.4,3.4 0 1 1 8.6,13.4 H10.2 A1.8,1.8 0 1 0 12,11.6 V13 L9.6,10.8 L12,8.6 Z"));
 
         private static DrawingImage BuildIcon(IServiceProvider services, params (string BrushKey, string PathData)[] layers)
         {

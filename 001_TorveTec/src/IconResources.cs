@@ -3,6 +3,8 @@ using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Media;
 using Avalonia.Media.Immutable;
 
+namespace CompiledAvaloniaXaml;
+
 public partial class IconResources
 {
     private partial class IconBuilders
@@ -46,10 +48,10 @@ public partial class IconResources
         {
             var group = new DrawingGroup();
             group.Children.Add(ResourceLayer(services, "IcoAmber", "M12,5.6 A6.4,6.4 0 1 1 12,18.4 A6.4,6.4 0 1 1 12,5.6 Z M11.2,1.6 H12.8 V4.2 H11.2 Z M11.2,19.8 H12.8 V22.4 H11.2 Z M1.6,11.2 H4.2 V12.8 H1.6 Z M19.8,11.2 H22.4 V12.8 H19.8 Z"));
-            // Both arcs run between the same two points with opposite sweep flags, so the shape is
+            // One arc from top to bottom closed by the vertical diameter, so the shape is the right
             // half of the radius 6.4 disc centred on (12,12). It has to follow the amber disc to
             // cover that half.
-            group.Children.Add(ResourceLayer(services, "IcoInk", "M12,5.6 A6.4,6.4 0 0 1 12,18.4 A6.4,6.4 0 0 0 12,5.6 Z"));
+            group.Children.Add(ResourceLayer(services, "IcoInk", "M12,5.6 A6.4,6.4 0 0 1 12,18.4 Z"));
             return new DrawingImage { Drawing = group };
         }
 

@@ -120,8 +120,9 @@ namespace CompiledAvaloniaXaml
                     Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlClosure_5.Build_2, serviceProvider)
                 })));
 
+            // A subtle fill keeps the accent-coloured label readable in both themes.
             styles.Add(CreateStyle(Of<RadioButton>().Class("chip").Class(":checked").Template().OfType(typeof(Border)).Name("Pill"),
-                Dynamic(Border.BackgroundProperty, "DravonixAccent"),
+                Dynamic(Border.BackgroundProperty, "DravonixAccentSubtle"),
                 Dynamic(Border.BorderBrushProperty, "DravonixAccent")));
 
             styles.Add(CreateStyle(Of<RadioButton>().Class("chip").Class(":checked").Template().OfType(typeof(TextBlock)).Name("PillText"),
@@ -229,6 +230,15 @@ namespace CompiledAvaloniaXaml
             // full opacity.
             styles.Add(CreateStyle(Of<Button>().Class(":disabled").Descendant().OfType(typeof(Image)).Class("ico"),
                 Set(Visual.OpacityProperty, 0.4)));
+
+            // Subtle buttons: no fill, border or shadow until the pointer is over them.
+            styles.Add(CreateStyle(Of<Button>().Class("subtle"),
+                Set(TemplatedControl.BackgroundProperty, new ImmutableSolidColorBrush(TransparentWhite)),
+                Set(TemplatedControl.BorderThicknessProperty, new Thickness(0, 0, 0, 0))));
+
+            styles.Add(CreateStyle(Of<Button>().Class("subtle").Not(Selectors.Class(null, ":pointerover")).Template().OfType(typeof(ContentPresenter)),
+                Set(ContentPresenter.BackgroundProperty, new ImmutableSolidColorBrush(TransparentWhite)),
+                Set(ContentPresenter.BoxShadowProperty, BoxShadows.Parse("none"))));
 
             // Link buttons
             styles.Add(CreateStyle(Of<Button>().Class("link"),

@@ -2,6 +2,9 @@ using System;
 using Avalonia;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Markup.Xaml;
+using Avalonia.Markup.Xaml.XamlIl.Runtime;
+using Avalonia.Styling;
+using CompiledAvaloniaXaml;
 using Microsoft.Extensions.DependencyInjection;
 using TorveTec.App.Services;
 using TorveTec.App.ViewModels;
@@ -33,12 +36,23 @@ public class App : Application
     {
         // Loads App.axaml, so the shared styles and resources exist before any view is built.
         AvaloniaXamlLoader.Load(this);
+
+        // The theme tokens, icons and shared control styles, compiled from their XAML into C#.
+        var provider = XamlIlRuntimeHelpers.CreateRootServiceProviderV2();
+        Resources.MergedDictionaries.Add(IconResources.CreateTokens(provider));
+        Resources.MergedDictionaries.Add(IconResources.CreateIcons(provider));
+        var shared = new Styles();
+        IconResources.BuildSharedStyles(new IconResources.RootProvider(shared), shared);
+        // Right after the Fluent theme, before the Window and UserControl styles.
+        Styles.Insert(1, shared);
     }
 
     public override void OnFrameworkInitializationCompleted()
     {
-        // Apply the saved theme before the services and views are built.
-        ThemeSwitcher.Apply(SettingsStore.Load().Theme);
+        // Apply the saved theme and language before the services and views are built.
+        var settings = SettingsStore.Load();
+        ThemeSwitcher.Apply(settings.Theme);
+        Localization.Loc.Instance.Apply(settings.Language);
 
         // Build DI on the main thread so any Avalonia-touching service constructors
         // are safe. The service list is shared; the platform adds its own replacements.

@@ -207,7 +207,7 @@ public sealed class UpdateService : IUpdateService, IDisposable
         // On Android the channel file and install paths are never consulted.
         if (os == HostOs.Android)
         {
-            return InstallKind.Android;
+            return InstallKind.Apk;
         }
 
         // Canal escrito a la hora de empaquetar. Cuando se reconstruye a mano y

@@ -25,7 +25,7 @@ public sealed class NullUpdateService : IUpdateService
     /// <summary>
     /// Defaults to a Windows x64 exe install. Callers can set another host with init.
     /// </summary>
-    public HostInfo Host { get; init; } = new(HostOs.Windows, "x64", InstallKind.Exe);
+    public HostInfo Host { get; init; } = new(HostOs.Windows, "x64", InstallKind.Installer);
 
     public string FeedUrl => string.Empty;
 
@@ -33,7 +33,7 @@ public sealed class NullUpdateService : IUpdateService
     /// Null means no update was found, so this service never offers one. DownloadAsync reports no
     /// progress and returns no path, and InstallAsync returns false.
     /// </summary>
-    public Task<UpdateStatus?> CheckAsync(string installedVersion, string? skippedVersion, CancellationToken cancellationToken = default)
+    public Task<UpdateStatus?> CheckAsync(string? installedVersion, string? skippedVersion, CancellationToken cancellationToken = default)
         => Task.FromResult<UpdateStatus?>(null);
 
     public Task<string?> DownloadAsync(UpdatePackage package, IProgress<DownloadProgress>? progress = null, CancellationToken cancellationToken = default)

@@ -98,7 +98,7 @@ public sealed partial class ToolsViewModel : ObservableObject
         _toolbox = toolbox;
         // The toolbox's own image tool is reused when it is an ImageExtractTool. Otherwise a
         // separate one is created.
-        _imageTool = _toolbox[PdfToolKind.Images] as ImageExtractTool ?? new ImageExtractTool();
+        _imageTool = _toolbox[PdfToolKind.ImageExtract] as ImageExtractTool ?? new ImageExtractTool();
 
         Cards = new ObservableCollection<ToolCard>
         {
@@ -232,8 +232,8 @@ public sealed partial class ToolsViewModel : ObservableObject
         Active = card.Entry switch
         {
             ToolEntry.Split => new SplitPanel(this),
-            ToolEntry.Pages => new PageEditorPanel(this, deleting: false),
-            ToolEntry.Delete => new PageEditorPanel(this, deleting: true),
+            ToolEntry.Pages => new PageEditorPanel(this, deleteFocus: false),
+            ToolEntry.Delete => new PageEditorPanel(this, deleteFocus: true),
             ToolEntry.Watermark => new WatermarkPanel(this),
             ToolEntry.Encrypt => new EncryptPanel(this),
             ToolEntry.Decrypt => new DecryptPanel(this),
@@ -397,6 +397,8 @@ public sealed partial class ToolsViewModel : ObservableObject
 
     public async Task RunIntoFileAsync(PdfToolKind kind, Func<string, ToolRequest> build)
     {
+        // A run that ends at a cancelled dialog must not report the previous run's failure.
+        LastFailure = null;
         if (_dialogs is null || _sourcePath is null)
         {
             return;
@@ -433,9 +435,10 @@ public sealed partial class ToolsViewModel : ObservableObject
                 Strings.PagesCount(result.ItemCount) + " · " + OutputPath.HumanSize(result.SizeBytes),
                 isLocal ? Shorten(Path.GetDirectoryName(path) ?? string.Empty) : Strings.MobileDestination, isLocal);
         }
-        catch (Exception ex)
+        catch (Exception ex) when (ex is not OperationCanceledException)
         {
-            // Only the temporary copy is removed on failure. A local target keeps whatever the
+            // Only the temporary copy is removed on failure. A cancelled run goes back to the
+            // panel, which expects it. A local target keeps whatever the
             // tool wrote.
             if (!isLocal)
             {
@@ -481,12 +484,12 @@ public sealed partial class ToolsViewModel : ObservableObject
             // open and reveal disabled.
             _resultTarget = isLocal ? result.Outputs.FirstOrDefault() : null;
             ListResult(result, isLocal);
-            ShowResult(kind == PdfToolKind.Images ? Strings.ImagesSaved(result.ItemCount) : Strings.FilesSaved(result.Outputs.Count),
+            ShowResult(kind == PdfToolKind.ImageExtract ? Strings.ImagesSaved(result.ItemCount) : Strings.FilesSaved(result.Outputs.Count),
                 isLocal ? System.IO.Path.GetFileName(directory.TrimEnd(Path.DirectorySeparatorChar)) : folder.DisplayName,
                 OutputPath.HumanSize(result.SizeBytes),
                 isLocal ? Shorten(directory) : folder.DisplayName, isLocal);
         }
-        catch (Exception ex)
+        catch (Exception ex) when (ex is not OperationCanceledException)
         {
             if (!isLocal)
             {
@@ -549,9 +552,9 @@ public sealed partial class ToolsViewModel : ObservableObject
 
         var pathA = selection.SlotA.Path!;
         var pathB = selection.SlotB.Path!;
-        // Both paths are resolved to full paths and compared ignoring case, so two spellings of
-        // one file count as the same.
-        if (string.Equals(Path.GetFullPath(pathA), Path.GetFullPath(pathB), StringComparison.OrdinalIgnoreCase))
+        // Both paths are resolved to full paths and compared as the platform names files, so two
+        // spellings of one file count as the same.
+        if (OutputPath.IsSamePath(pathA, pathB))
         {
             selection.Error = Strings.CompareSameFile;
             return;
@@ -639,7 +642,7 @@ public sealed partial class ToolsViewModel : ObservableObject
         }
         var (extension, media) = format switch
         {
-            CompareReportFormat.Word => (".docx", "application/vnd.openxmlformats-officedocument.wordprocessingml.document"),
+            CompareReportFormat.Docx => (".docx", "application/vnd.openxmlformats-officedocument.wordprocessingml.document"),
             CompareReportFormat.Markdown => (".md", "text/markdown"),
             _ => (".pdf", "application/pdf"),
         };
@@ -666,7 +669,7 @@ public sealed partial class ToolsViewModel : ObservableObject
             {
                 switch (format)
                 {
-                    case CompareReportFormat.Word:
+                    case CompareReportFormat.Docx:
                         CompareReportDocxWriter.Write(report, path);
                         break;
                     case CompareReportFormat.Markdown:
@@ -865,6 +868,7 @@ public sealed partial class ToolsViewModel : ObservableObject
             PdfIncorrectPasswordException => Strings.WrongPassword,
             PdfNoImagesException => Strings.NoImagesFound,
             PdfOutputIsSourceException => Strings.OutputIsSourceBody,
+            PdfNoTextException => Strings.NoTextBody,
             PdfConversionException { Problem: PdfProblem.WriteFailed } => Strings.WriteFailedBody,
             PdfConversionException => Strings.DamagedBody,
             ArgumentException argument => argument.Message,
@@ -886,6 +890,8 @@ public sealed partial class ToolsViewModel : ObservableObject
             entry.ApplyLanguage(strings);
         }
         Active?.ApplyLanguage();
+        CompareSelection?.ApplyLanguage();
+        Comparison?.ApplyLanguage();
     }
 
     private void ListResult(ToolResult result, bool isLocal)

@@ -208,7 +208,7 @@ public sealed partial class UpdatesViewModel : ObservableObject
             Fill(feed, package);
             Mood = UpdateMood.Available;
         }
-        else if (status.Outcome == UpdateOutcome.NoCompatiblePackage && status.Feed is { } sameVersion)
+        else if (status.Outcome == UpdateOutcome.NoPackage && status.Feed is { } sameVersion)
         {
             // A newer version exists but no package fits this build.
             // Saying "up to date" here would be wrong.

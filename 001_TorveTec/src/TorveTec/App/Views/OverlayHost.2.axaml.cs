@@ -1,5 +1,6 @@
 using System;
 using Avalonia.Controls;
+using Avalonia.Controls.Templates;
 using Microsoft.Extensions.DependencyInjection;
 using TorveTec.App.ViewModels;
 
@@ -16,6 +17,8 @@ public partial class OverlayHost : UserControl
     public OverlayHost(MainViewModel vm)
     {
         InitializeComponent();
+        Licenses.ItemTemplate = new FuncDataTemplate<LicenseEntry>((_, _) => (Control)XamlBuilders.BuildGridRoot(null!));
+        Notes.ItemTemplate = new FuncDataTemplate<string>((_, _) => (Control)XamlBuilders.BuildTextBlockRoot(null!));
         // Set after InitializeComponent so compiled bindings to MainViewModel resolve against the
         // injected instance.
         DataContext = vm;

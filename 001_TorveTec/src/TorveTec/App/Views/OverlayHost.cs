@@ -6,16 +6,12 @@ using Avalonia.Interactivity;
 using Avalonia.Media;
 using Avalonia.Threading;
 using Avalonia;
-using TorveTec.App.Models;
 using TorveTec.App.Services;
 using TorveTec.App.ViewModels;
 
 namespace TorveTec.App.Views;
 
 public partial class OverlayHost : UserControl {
-  public OverlayHost()
-    => InitializeComponent();
-
   private static class XamlBuilders {
     public static object BuildGridRoot(IServiceProvider serviceProvider) {
       // The licence column sizes to its text, and the name takes the remaining width.

@@ -23,7 +23,7 @@ public sealed partial class ComparePageSlot : ObservableObject
         Highlights = new ObservableCollection<PageHighlight>();
     }
 
-    /// <summary>Zero-based.</summary>
+    /// <summary>1-based.</summary>
     public int Number { get; }
 
     public double PageWidth { get; }

@@ -144,10 +144,10 @@ public sealed partial class CompareResultViewModel : ObservableObject, IDisposab
         // Any other parameter, including null, clears the kind filter.
         Filter = kind switch
         {
-            "deleted" => ChangeKind.TextDeleted,
-            "added" => ChangeKind.TextAdded,
-            "modified" => ChangeKind.TextModified,
-            "moved" => ChangeKind.MovedText,
+            "deleted" => ChangeKind.Deleted,
+            "added" => ChangeKind.Added,
+            "modified" => ChangeKind.Modified,
+            "moved" => ChangeKind.Moved,
             _ => null,
         };
         // Filter has no change hook, unlike Search, so the list is refreshed here explicitly.

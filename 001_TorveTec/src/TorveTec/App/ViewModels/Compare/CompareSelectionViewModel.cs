@@ -151,6 +151,8 @@ public sealed partial class CompareSelectionViewModel : ObservableObject
         // When A is loaded the path always goes to B, even if B is already loaded, so a third drop
         // replaces B.
         CompareSlot slot = SlotA.IsLoaded ? SlotB : SlotA;
+        // A new file never opens with the password of the one before it.
+        slot.Password = null;
         return await LoadAsync(slot, path);
     }
 
@@ -159,6 +161,7 @@ public sealed partial class CompareSelectionViewModel : ObservableObject
         string? path = await _owner.PickPdfAsync();
         if (!string.IsNullOrEmpty(path))
         {
+            slot.Password = null;
             await LoadAsync(slot, path);
         }
     }

@@ -9,7 +9,7 @@ namespace TorveTec.App.ViewModels.Tools;
 /// Splits by pages per part, by ranges, every N pages, by the page selection, or
 /// part by part — and says how many parts the document will become.
 /// </summary>
-public sealed partial class SplitPanel(ToolWorkspaceViewModel owner)
+public sealed partial class SplitPanel(ToolsViewModel owner)
     : ToolPanel(owner)
 {
     public override PdfToolKind Kind => PdfToolKind.Split;
@@ -39,8 +39,8 @@ public sealed partial class SplitPanel(ToolWorkspaceViewModel owner)
     /// read; Ranges is simply the fallback.
     /// </summary>
     public SplitMode Mode => EveryN ? SplitMode.EveryNPages
-        : BySelection ? SplitMode.Selection
-        : Single ? SplitMode.Single : SplitMode.Ranges;
+        : BySelection ? SplitMode.SelectedPages
+        : Single ? SplitMode.SinglePages : SplitMode.Ranges;
 
     [ObservableProperty]
     private string? rangesText;
@@ -53,7 +53,7 @@ public sealed partial class SplitPanel(ToolWorkspaceViewModel owner)
         get
         {
             // Selection mode reports the selected page count rather than a part count.
-            if (Mode is SplitMode.Selection)
+            if (Mode is SplitMode.SelectedPages)
                 return L.PagesSelected(Owner.SelectedTiles.Count);
 
             var plan = TryPlan();
@@ -76,7 +76,7 @@ public sealed partial class SplitPanel(ToolWorkspaceViewModel owner)
         // A null plan (invalid input or no document) and an empty plan both refuse to run.
         if (plan is not { Count: > 0 })
         {
-            Error = Mode is SplitMode.Selection ? L.NeedDocument : L.SplitRangesHelp;
+            Error = Mode is SplitMode.SelectedPages ? L.NeedDocument : L.SplitRangesHelp;
             return Task.CompletedTask;
         }
 

@@ -302,7 +302,7 @@ public sealed partial class ImagePanel : ToolPanel
 
     public ObservableCollection<ImageTile> Images { get; } = [];
 
-    public override PdfToolKind Kind => PdfToolKind.Images;
+    public override PdfToolKind Kind => PdfToolKind.ImageExtract;
 
     public override string Title => L.ToolImages;
 

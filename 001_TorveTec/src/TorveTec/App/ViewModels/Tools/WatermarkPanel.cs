@@ -17,17 +17,20 @@ public sealed partial class WatermarkPanel : ToolPanel
 
     private WatermarkArtwork? _artwork;
 
-    public WatermarkPanel()
+    public WatermarkPanel(ToolsViewModel owner) : base(owner)
     {
-        foreach (WatermarkPlacement placement in Enum.GetValues<WatermarkPlacement>())
+        // Nine cells; Tiled is outside the grid.
+        foreach (WatermarkPlacement placement in Enum.GetValues<WatermarkPlacement>().Where(p => p != WatermarkPlacement.Tiled))
         {
-            Positions.Add(new PositionCell(placement));
+            Positions.Add(new PositionCell(placement, Label(placement)) { Choose = ChoosePositionCommand });
         }
 
         foreach (int rgb in Palette)
         {
-            Colors.Add(new ColorChoice(rgb));
+            Colors.Add(new ColorChoice(rgb) { Choose = ChooseColorCommand, IsSelected = rgb == ColorRgb });
         }
+
+        Text = L.WatermarkTextSample;
 
         // The default text is checked so the notice is right from the start.
         CheckText();
@@ -74,7 +77,7 @@ public sealed partial class WatermarkPanel : ToolPanel
 
     [ObservableProperty] private bool isText = true;
 
-    [ObservableProperty] private string text = L.WatermarkDefaultText;
+    [ObservableProperty] private string text = string.Empty;
 
     [ObservableProperty] private int typefaceIndex;
 
@@ -267,7 +270,7 @@ public sealed partial class WatermarkPanel : ToolPanel
             OutputPath = path,
             Watermark = spec,
             Pages = TargetPages,
-            Layer = IsBehind ? WatermarkLayer.Behind : WatermarkLayer.Over
+            Layer = IsBehind ? WatermarkLayer.BehindContent : WatermarkLayer.OverContent
         });
     }
 
@@ -282,9 +285,9 @@ public sealed partial class WatermarkPanel : ToolPanel
         Text = Text,
         Typeface = TypefaceIndex switch
         {
-            1 => WatermarkTypeface.Times,
-            2 => WatermarkTypeface.Courier,
-            _ => WatermarkTypeface.Helvetica
+            1 => WatermarkTypeface.Serif,
+            2 => WatermarkTypeface.Mono,
+            _ => WatermarkTypeface.Sans
         },
         IsBold = IsBold,
         FontSize = (double)Math.Clamp(FontSize ?? 48m, 4m, 400m),
@@ -310,6 +313,19 @@ public sealed partial class WatermarkPanel : ToolPanel
             OnlySelectedPages ? new HashSet<int>(TargetPages) : null);
         Revalidate();
     }
+
+    private string Label(WatermarkPlacement placement) => placement switch
+    {
+        WatermarkPlacement.TopLeft => L.PositionTopLeft,
+        WatermarkPlacement.TopCenter => L.PositionTopCenter,
+        WatermarkPlacement.TopRight => L.PositionTopRight,
+        WatermarkPlacement.MiddleLeft => L.PositionMiddleLeft,
+        WatermarkPlacement.MiddleRight => L.PositionMiddleRight,
+        WatermarkPlacement.BottomLeft => L.PositionBottomLeft,
+        WatermarkPlacement.BottomCenter => L.PositionBottomCenter,
+        WatermarkPlacement.BottomRight => L.PositionBottomRight,
+        _ => L.PositionCenter,
+    };
 
     private void CheckText()
     {

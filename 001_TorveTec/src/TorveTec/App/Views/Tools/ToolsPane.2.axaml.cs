@@ -14,7 +14,7 @@ public partial class ToolsPane : UserControl
         public static object BuildRootPanel(System.IServiceProvider provider)
         {
             // Builds the split-settings section in code: four mode radio buttons in a card, an
-            // input panel for the range mode, one for the size mode, and a warning line. All
+            // input panel for the range mode and one for the every-N mode; the pane shows the plan. All
             // bindings are path-based, so they resolve against whatever DataContext the returned
             // control inherits; the provider argument is not read here.
             var root = new StackPanel
@@ -41,7 +41,7 @@ public partial class ToolsPane : UserControl
                                     // separate writes.
                                     GroupName = "SplitMode",
                                     Padding = new Thickness(8, 6, 8, 6),
-                                    [!ToggleButton.IsCheckedProperty] = new Binding("IsSplitByRanges") { Mode = BindingMode.TwoWay },
+                                    [!ToggleButton.IsCheckedProperty] = new Binding("ByRanges") { Mode = BindingMode.TwoWay },
                                     Content = new StackPanel
                                     {
                                         Spacing = 1,
@@ -53,12 +53,12 @@ public partial class ToolsPane : UserControl
                                                 // Strings object rather than literal text, so a new
                                                 // mode needs matching Label and Description entries
                                                 // there.
-                                                [!TextBlock.TextProperty] = new Binding("Strings.SplitByRangesLabel"),
+                                                [!TextBlock.TextProperty] = new Binding("L.SplitByRanges"),
                                                 FontWeight = FontWeight.SemiBold
                                             },
                                             new TextBlock
                                             {
-                                                [!TextBlock.TextProperty] = new Binding("Strings.SplitByRangesDescription"),
+                                                [!TextBlock.TextProperty] = new Binding("L.SplitByRangesHint"),
                                                 Classes = { "secondary" }
                                             }
                                         }
@@ -68,7 +68,7 @@ public partial class ToolsPane : UserControl
                                 {
                                     GroupName = "SplitMode",
                                     Padding = new Thickness(8, 6, 8, 6),
-                                    [!ToggleButton.IsCheckedProperty] = new Binding("IsSplitBySize") { Mode = BindingMode.TwoWay },
+                                    [!ToggleButton.IsCheckedProperty] = new Binding("EveryN") { Mode = BindingMode.TwoWay },
                                     Content = new StackPanel
                                     {
                                         Spacing = 1,
@@ -76,15 +76,12 @@ public partial class ToolsPane : UserControl
                                         {
                                             new TextBlock
                                             {
-                                                // This title key is reused as the heading of the
-                                                // size input panel further down, so renaming it
-                                                // changes both places.
-                                                [!TextBlock.TextProperty] = new Binding("Strings.SplitBySizeLabel"),
+                                                [!TextBlock.TextProperty] = new Binding("L.SplitEveryN"),
                                                 FontWeight = FontWeight.SemiBold
                                             },
                                             new TextBlock
                                             {
-                                                [!TextBlock.TextProperty] = new Binding("Strings.SplitBySizeDescription"),
+                                                [!TextBlock.TextProperty] = new Binding("L.SplitEveryNHint"),
                                                 Classes = { "secondary" }
                                             }
                                         }
@@ -94,7 +91,7 @@ public partial class ToolsPane : UserControl
                                 {
                                     GroupName = "SplitMode",
                                     Padding = new Thickness(8, 6, 8, 6),
-                                    [!ToggleButton.IsCheckedProperty] = new Binding("IsSplitEveryPage") { Mode = BindingMode.TwoWay },
+                                    [!ToggleButton.IsCheckedProperty] = new Binding("Single") { Mode = BindingMode.TwoWay },
                                     Content = new StackPanel
                                     {
                                         Spacing = 1,
@@ -102,14 +99,14 @@ public partial class ToolsPane : UserControl
                                         {
                                             new TextBlock
                                             {
-                                                // Every-page mode has no extra input panel; only the
-                                                // range and size modes reveal fields below.
-                                                [!TextBlock.TextProperty] = new Binding("Strings.SplitEveryPageLabel"),
+                                                // Single-page mode has no extra input panel; only the
+                                                // range and every-N modes reveal fields below.
+                                                [!TextBlock.TextProperty] = new Binding("L.SplitSingle"),
                                                 FontWeight = FontWeight.SemiBold
                                             },
                                             new TextBlock
                                             {
-                                                [!TextBlock.TextProperty] = new Binding("Strings.SplitEveryPageDescription"),
+                                                [!TextBlock.TextProperty] = new Binding("L.SplitSingleHint"),
                                                 Classes = { "secondary" }
                                             }
                                         }
@@ -119,7 +116,7 @@ public partial class ToolsPane : UserControl
                                 {
                                     GroupName = "SplitMode",
                                     Padding = new Thickness(8, 6, 8, 6),
-                                    [!ToggleButton.IsCheckedProperty] = new Binding("IsSplitByBookmarks") { Mode = BindingMode.TwoWay },
+                                    [!ToggleButton.IsCheckedProperty] = new Binding("BySelection") { Mode = BindingMode.TwoWay },
                                     Content = new StackPanel
                                     {
                                         Spacing = 1,
@@ -127,14 +124,14 @@ public partial class ToolsPane : UserControl
                                         {
                                             new TextBlock
                                             {
-                                                // Bookmark mode likewise shows no input panel of its
-                                                // own.
-                                                [!TextBlock.TextProperty] = new Binding("Strings.SplitByBookmarksLabel"),
+                                                // Selection mode picks its pages in the page grid
+                                                // instead of an input panel.
+                                                [!TextBlock.TextProperty] = new Binding("L.SplitSelected"),
                                                 FontWeight = FontWeight.SemiBold
                                             },
                                             new TextBlock
                                             {
-                                                [!TextBlock.TextProperty] = new Binding("Strings.SplitByBookmarksDescription"),
+                                                [!TextBlock.TextProperty] = new Binding("L.SplitSelectedHint"),
                                                 Classes = { "secondary" }
                                             }
                                         }
@@ -145,41 +142,41 @@ public partial class ToolsPane : UserControl
                     },
                     new StackPanel
                     {
-                        [!Visual.IsVisibleProperty] = new Binding("IsSplitByRanges"),
+                        [!Visual.IsVisibleProperty] = new Binding("ByRanges"),
                         Spacing = 5,
                         Children =
                         {
                             new TextBlock
                             {
-                                // This panel is shown only while IsSplitByRanges is true, so its
+                                // This panel is shown only while ByRanges is true, so its
                                 // text box keeps its bound value while hidden rather than being
                                 // cleared on mode switch.
-                                [!TextBlock.TextProperty] = new Binding("Strings.SplitRangesLabel"),
+                                [!TextBlock.TextProperty] = new Binding("L.SplitRanges"),
                                 Classes = { "label" }
                             },
                             new TextBox
                             {
-                                [!TextBox.TextProperty] = new Binding("SplitRangesText") { Mode = BindingMode.TwoWay },
+                                [!TextBox.TextProperty] = new Binding("RangesText") { Mode = BindingMode.TwoWay },
                                 PlaceholderText = "1-3, 4-8, 9-12"
                             },
                             new TextBlock
                             {
-                                [!TextBlock.TextProperty] = new Binding("Strings.SplitRangesHint"),
+                                [!TextBlock.TextProperty] = new Binding("L.SplitRangesHelp"),
                                 Classes = { "tertiary" }
                             }
                         }
                     },
                     new StackPanel
                     {
-                        [!Visual.IsVisibleProperty] = new Binding("IsSplitBySize"),
+                        [!Visual.IsVisibleProperty] = new Binding("EveryN"),
                         Spacing = 5,
                         Children =
                         {
                             new TextBlock
                             {
-                                // Shown only while IsSplitBySize is true. The heading repeats the
+                                // Shown only while EveryN is true. The heading repeats the
                                 // mode label instead of a separate field label.
-                                [!TextBlock.TextProperty] = new Binding("Strings.SplitBySizeLabel"),
+                                [!TextBlock.TextProperty] = new Binding("L.SplitEveryN"),
                                 Classes = { "label" }
                             },
                             new Grid
@@ -193,7 +190,7 @@ public partial class ToolsPane : UserControl
                                         // The spinner clamps user input to whole values from 1 to
                                         // 500, and FormatString "0" hides decimals, so for example
                                         // typing 12.7 displays as 13 while the bound
-                                        // SplitChunkSizeMb receives whatever decimal the control
+                                        // EveryNPages receives whatever decimal the control
                                         // holds. The bounds are parsed with the invariant culture
                                         // so the same numbers apply under any UI locale. The fixed
                                         // width of 118 keeps the star column for the unit label
@@ -204,12 +201,12 @@ public partial class ToolsPane : UserControl
                                         Maximum = decimal.Parse("500", System.Globalization.CultureInfo.InvariantCulture),
                                         Increment = decimal.Parse("1", System.Globalization.CultureInfo.InvariantCulture),
                                         FormatString = "0",
-                                        [!NumericUpDown.ValueProperty] = new Binding("SplitChunkSizeMb") { Mode = BindingMode.TwoWay }
+                                        [!NumericUpDown.ValueProperty] = new Binding("EveryNPages") { Mode = BindingMode.TwoWay }
                                     },
                                     new TextBlock
                                     {
                                         [Grid.ColumnProperty] = 1,
-                                        [!TextBlock.TextProperty] = new Binding("Strings.SizeLimitUnitLabel"),
+                                        [!TextBlock.TextProperty] = new Binding("L.EveryPages"),
                                         Classes = { "secondary" },
                                         VerticalAlignment = VerticalAlignment.Center
                                     }
@@ -217,17 +214,8 @@ public partial class ToolsPane : UserControl
                             }
                         }
                     },
-                    new TextBlock
-                    {
-                        [!TextBlock.TextProperty] = new Binding("SplitStatusWarning"),
-                        Classes = { "secondary" },
-                        FontWeight = FontWeight.SemiBold
-                    }
                 }
             };
-            // The warning text block sits outside both mode panels and has no visibility binding,
-            // so it stays in the layout in every mode, taking space even when SplitStatusWarning
-            // is empty.
             return root;
         }
     }

@@ -1,6 +1,7 @@
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Data;
+using Avalonia.Input;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml.MarkupExtensions;
 using Avalonia.Media;
@@ -14,9 +15,9 @@ public partial class ToolsPane : UserControl
         /// <summary>
         /// Builds the password-protection form in code. Every binding is a path resolved against
         /// the DataContext inherited at runtime, so the view model must expose Password,
-        /// ConfirmPassword, PasswordStrength, PasswordStrengthText, ShowPasswordMismatch,
-        /// UseOwnerPassword, OwnerPassword, the three Allow flags, StatusMessage and a Strings
-        /// object; a misspelled path fails silently and leaves the control blank.
+        /// Repeated, StrengthLevel, StrengthLabel, ShowMismatch, UseOwnerPassword, OwnerPassword,
+        /// the three Allow flags and an L object; a misspelled path fails silently and leaves the
+        /// control blank. The pane shows the panel's error.
         /// </summary>
         public static Control BuildPasswordProtectionForm()
         {
@@ -40,7 +41,7 @@ public partial class ToolsPane : UserControl
                                 // Labels come from Strings bindings rather than literal text so
                                 // the form follows the active language without being rebuilt.
                                 Classes = { "label" },
-                                [!TextBlock.TextProperty] = new Binding("Strings.PasswordLabel"),
+                                [!TextBlock.TextProperty] = new Binding("L.OpenPassword"),
                             },
                             new TextBox
                             {
@@ -63,7 +64,7 @@ public partial class ToolsPane : UserControl
                                         [Grid.ColumnProperty] = 0,
                                         Classes = { "tertiary" },
                                         VerticalAlignment = VerticalAlignment.Center,
-                                        [!TextBlock.TextProperty] = new Binding("Strings.StrengthLabel"),
+                                        [!TextBlock.TextProperty] = new Binding("L.Strength"),
                                     },
                                     new ProgressBar
                                     {
@@ -72,7 +73,7 @@ public partial class ToolsPane : UserControl
                                         Maximum = 4,
                                         Height = 4,
                                         VerticalAlignment = VerticalAlignment.Center,
-                                        [!ProgressBar.ValueProperty] = new Binding("PasswordStrength"),
+                                        [!ProgressBar.ValueProperty] = new Binding("StrengthLevel"),
                                     },
                                 },
                             },
@@ -80,7 +81,7 @@ public partial class ToolsPane : UserControl
                             {
                                 Classes = { "tertiary" },
                                 HorizontalAlignment = HorizontalAlignment.Right,
-                                [!TextBlock.TextProperty] = new Binding("PasswordStrengthText"),
+                                [!TextBlock.TextProperty] = new Binding("StrengthLabel"),
                             },
                         },
                     },
@@ -95,25 +96,25 @@ public partial class ToolsPane : UserControl
                                 // below only shows when ShowPasswordMismatch is true, so comparing
                                 // the two passwords is left to the view model.
                                 Classes = { "label" },
-                                [!TextBlock.TextProperty] = new Binding("Strings.ConfirmPasswordLabel"),
+                                [!TextBlock.TextProperty] = new Binding("L.RepeatPassword"),
                             },
                             new TextBox
                             {
                                 PasswordChar = '•',
-                                [!TextBox.TextProperty] = new Binding("ConfirmPassword") { Mode = BindingMode.TwoWay },
+                                [!TextBox.TextProperty] = new Binding("Repeated") { Mode = BindingMode.TwoWay },
                             },
                             new TextBlock
                             {
                                 FontSize = 12,
-                                [!TextBlock.TextProperty] = new Binding("Strings.PasswordMismatchText"),
+                                [!TextBlock.TextProperty] = new Binding("L.PasswordsDoNotMatch"),
                                 [!TextBlock.ForegroundProperty] = new DynamicResourceExtension("DravonixCritical"),
-                                [!Visual.IsVisibleProperty] = new Binding("ShowPasswordMismatch"),
+                                [!Visual.IsVisibleProperty] = new Binding("ShowMismatch"),
                             },
                         },
                     },
                     new Expander
                     {
-                        [!Expander.HeaderProperty] = new Binding("Strings.AdvancedOptions"),
+                        [!Expander.HeaderProperty] = new Binding("L.AdvancedOptions"),
                         Content = new StackPanel
                         {
                             Spacing = 8,
@@ -127,7 +128,7 @@ public partial class ToolsPane : UserControl
                                     // disables the box but keeps any text already typed in
                                     // OwnerPassword.
                                     [!CheckBox.IsCheckedProperty] = new Binding("UseOwnerPassword") { Mode = BindingMode.TwoWay },
-                                    [!ContentControl.ContentProperty] = new Binding("Strings.OwnerPasswordLabel"),
+                                    [!ContentControl.ContentProperty] = new Binding("L.AddOwnerPassword"),
                                 },
                                 new TextBox
                                 {
@@ -138,17 +139,17 @@ public partial class ToolsPane : UserControl
                                 new CheckBox
                                 {
                                     [!CheckBox.IsCheckedProperty] = new Binding("AllowPrinting") { Mode = BindingMode.TwoWay },
-                                    [!ContentControl.ContentProperty] = new Binding("Strings.AllowPrintingLabel"),
+                                    [!ContentControl.ContentProperty] = new Binding("L.PermitPrint"),
                                 },
                                 new CheckBox
                                 {
-                                    [!CheckBox.IsCheckedProperty] = new Binding("AllowCopying") { Mode = BindingMode.TwoWay },
-                                    [!ContentControl.ContentProperty] = new Binding("Strings.AllowCopyingLabel"),
+                                    [!CheckBox.IsCheckedProperty] = new Binding("AllowCopy") { Mode = BindingMode.TwoWay },
+                                    [!ContentControl.ContentProperty] = new Binding("L.PermitCopy"),
                                 },
                                 new CheckBox
                                 {
-                                    [!CheckBox.IsCheckedProperty] = new Binding("AllowEditing") { Mode = BindingMode.TwoWay },
-                                    [!ContentControl.ContentProperty] = new Binding("Strings.AllowEditingLabel"),
+                                    [!CheckBox.IsCheckedProperty] = new Binding("AllowModify") { Mode = BindingMode.TwoWay },
+                                    [!ContentControl.ContentProperty] = new Binding("L.PermitModify"),
                                 },
                             },
                         },
@@ -169,21 +170,15 @@ public partial class ToolsPane : UserControl
                                     // switch updates the panel without recreating it.
                                     FontWeight = FontWeight.SemiBold,
                                     FontSize = 14,
-                                    [!TextBlock.TextProperty] = new Binding("Strings.EncryptionWarningTitle"),
+                                    [!TextBlock.TextProperty] = new Binding("L.EncryptWarningTitle"),
                                 },
                                 new TextBlock
                                 {
                                     Classes = { "secondary" },
-                                    [!TextBlock.TextProperty] = new Binding("Strings.EncryptionWarningText"),
+                                    [!TextBlock.TextProperty] = new Binding("L.EncryptWarningBody"),
                                 },
                             },
                         },
-                    },
-                    new TextBlock
-                    {
-                        Classes = { "secondary" },
-                        FontWeight = FontWeight.SemiBold,
-                        [!TextBlock.TextProperty] = new Binding("StatusMessage"),
                     },
                 },
             };

@@ -5,7 +5,10 @@ using Avalonia.Data;
 using Avalonia.Data.Converters;
 using Avalonia.Layout;
 using Avalonia.Media;
+using Avalonia;
+using TorveTec.App.Controls;
 using TorveTec.App.ViewModels.Tools;
+using TorveTec.App.Views.Compare;
 
 namespace TorveTec.App.Views.Tools;
 
@@ -13,26 +16,46 @@ public partial class ToolsPane : UserControl
 {
     /// <summary>
     /// The pane builds its whole tree in code and passes no service provider, so every tool view
-    /// below is built with a null provider.
+    /// below is built with a null provider. Its DataContext is the <see cref="ToolsViewModel"/>.
     /// </summary>
-    public ToolsPane() => BuildToolsLayout(null, this);
+    public ToolsPane() => BuildToolsLayout(null!, this);
 
     private static void BuildToolsLayout(IServiceProvider serviceProvider, ToolsPane pane)
     {
-        var root = new StackPanel { Spacing = 14 };
-        pane.Content = root;
+        // One area at a time: the cards, an open tool, the progress and result, or Compare.
+        var areas = new Panel();
+        pane.Content = areas;
+
+        areas.Children.Add(Visible(new ScrollViewer { Content = new ToolCardsView { Margin = new Thickness(20) } }, "ShowsCards"));
+        areas.Children.Add(Visible(new ToolResultView(), "ShowsResultArea"));
+        areas.Children.Add(Visible(new CompareSelectionView { [!DataContextProperty] = new Binding("CompareSelection") }, "ShowsCompareSelection"));
+        areas.Children.Add(Visible(new CompareResultView { [!DataContextProperty] = new Binding("Comparison") }, "ShowsCompareResult"));
+
+        var tool = new Grid { ColumnDefinitions = new ColumnDefinitions("380,*") };
+        areas.Children.Add(Visible(tool, "ShowsPanel"));
+        var root = new StackPanel { Spacing = 14, Margin = new Thickness(20) };
+        tool.Children.Add(new ScrollViewer { Content = root });
+
+        var grid = new PageThumbnailGrid { [!PageThumbnailGrid.AllowReorderProperty] = new Binding("Active.AllowsReorder") };
+        tool.Children.Add(Visible(grid, "ShowsPageGrid"));
+        tool.Children.Add(Visible(new ImageGridView(), "ShowsImageGrid"));
+        Grid.SetColumn(grid, 1);
+        Grid.SetColumn(tool.Children[^1], 1);
+
+        var back = new Button { Classes = { "subtle" }, [!ContentControl.ContentProperty] = new Binding("Strings.BackToTools") };
+        back.Bind(Button.CommandProperty, new Binding("BackToToolsCommand"));
+        root.Children.Add(back);
 
         var header = new StackPanel { Spacing = 2 };
-        header.Bind(IsVisibleProperty, new Binding("HasSelectedTool"));
         root.Children.Add(header);
 
         var title = new TextBlock();
-        title.Bind(TextBlock.TextProperty, new Binding("SelectedTool.Title"));
+        title.Bind(TextBlock.TextProperty, new Binding("Active.Title"));
         title.Classes.Add("section");
         header.Children.Add(title);
 
-        var description = new TextBlock();
-        description.Bind(TextBlock.TextProperty, new Binding("SelectedTool.Description"));
+        var description = new TextBlock { TextWrapping = TextWrapping.Wrap };
+        description.Bind(TextBlock.TextProperty, new Binding("Active.Hint"));
         description.Classes.Add("secondary");
         header.Children.Add(description);
 
@@ -40,51 +63,41 @@ public partial class ToolsPane : UserControl
         // The tool view model itself is the content; the data templates below pick its settings
         // view by its runtime type, and a type with no matching template gets no settings view
         // from them.
-        toolContent.Bind(ContentControl.ContentProperty, new Binding("SelectedTool"));
-        toolContent.Bind(IsVisibleProperty, new Binding("HasSelectedTool"));
+        toolContent.Bind(ContentControl.ContentProperty, new Binding("Active"));
         toolContent.DataTemplates.Add(new FuncDataTemplate<SplitPanel>((_, _) => (Control)XamlViewBuilder.BuildRootPanel(serviceProvider)));
         toolContent.DataTemplates.Add(new FuncDataTemplate<PageEditorPanel>((_, _) => (Control)XamlViewBuilder.Build_2(serviceProvider)));
         toolContent.DataTemplates.Add(new FuncDataTemplate<WatermarkPanel>((_, _) => (Control)XamlViewBuilder.Build_3(serviceProvider)));
-        toolContent.DataTemplates.Add(new FuncDataTemplate<EncryptPanel>((_, _) => (Control)XamlViewBuilder.Build_8(serviceProvider)));
+        toolContent.DataTemplates.Add(new FuncDataTemplate<EncryptPanel>((_, _) => XamlViewBuilder.BuildPasswordProtectionForm()));
         toolContent.DataTemplates.Add(new FuncDataTemplate<DecryptPanel>((_, _) => (Control)XamlViewBuilder.Build_9(serviceProvider)));
         toolContent.DataTemplates.Add(new FuncDataTemplate<ImagePanel>((_, _) => (Control)XamlViewBuilder.Build_10(serviceProvider)));
         root.Children.Add(toolContent);
 
-        var cautionBar = new Border();
-        cautionBar.Classes.Add("infobar");
-        // The notice shows only when the tool has a non-empty warning, so tools with a null or
-        // empty warning leave no empty bar behind.
-        cautionBar.Bind(IsVisibleProperty, new Binding("SelectedTool.Warning") { Converter = StringConverters.IsNotNullOrEmpty });
-        // Binding to resource observables rather than reading the resources once lets the colours
-        // follow later resource changes such as a theme switch.
-        cautionBar.Bind(Border.BackgroundProperty, cautionBar.GetResourceObservable("DravonixCautionBackground"));
-        cautionBar.Bind(Border.BorderBrushProperty, cautionBar.GetResourceObservable("DravonixCautionStroke"));
-        root.Children.Add(cautionBar);
-
-        var cautionText = new TextBlock();
-        cautionText.Bind(TextBlock.TextProperty, new Binding("SelectedTool.Warning"));
-        cautionText.Classes.Add("secondary");
-        cautionText.TextWrapping = TextWrapping.Wrap;
-        cautionBar.Child = cautionText;
+        var errorText = new TextBlock { TextWrapping = TextWrapping.Wrap };
+        errorText.Bind(TextBlock.TextProperty, new Binding("Active.Error"));
+        errorText.Bind(IsVisibleProperty, new Binding("Active.Error") { Converter = StringConverters.IsNotNullOrEmpty });
+        errorText.Bind(TextBlock.ForegroundProperty, errorText.GetResourceObservable("DravonixCritical"));
+        root.Children.Add(errorText);
 
         var runButton = new Button();
         runButton.Classes.Add("accent");
-        runButton.Bind(IsVisibleProperty, new Binding("HasSelectedTool"));
         // Enablement comes from CanRun, which also covers the case where RunCommand is unset.
-        runButton.Bind(IsEnabledProperty, new Binding("SelectedTool.CanRun"));
+        runButton.Bind(IsEnabledProperty, new Binding("Active.CanRun"));
         runButton.HorizontalAlignment = HorizontalAlignment.Stretch;
         runButton.HorizontalContentAlignment = HorizontalAlignment.Center;
         runButton.Padding = new Avalonia.Thickness(0, 9, 0, 9);
-        runButton.Bind(Button.CommandProperty, new Binding("SelectedTool.RunCommand"));
-        runButton.Bind(ContentControl.ContentProperty, new Binding("SelectedTool.RunLabel"));
+        runButton.Bind(Button.CommandProperty, new Binding("Active.RunCommand"));
+        runButton.Bind(ContentControl.ContentProperty, new Binding("Active.ActionLabel"));
         root.Children.Add(runButton);
 
-        var statusText = new TextBlock();
-        statusText.Bind(TextBlock.TextProperty, new Binding("Status.Message"));
+        var statusText = new TextBlock { TextWrapping = TextWrapping.Wrap };
+        statusText.Bind(TextBlock.TextProperty, new Binding("Active.Summary"));
         statusText.Classes.Add("tertiary");
-        // The status line shares the header's visibility rule, so a message stays hidden while no
-        // tool is selected.
-        statusText.Bind(IsVisibleProperty, new Binding("HasSelectedTool"));
         root.Children.Add(statusText);
+    }
+
+    private static Control Visible(Control control, string path)
+    {
+        control.Bind(IsVisibleProperty, new Binding(path));
+        return control;
     }
 }

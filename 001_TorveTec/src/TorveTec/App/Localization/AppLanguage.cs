@@ -1,0 +1,4 @@
+namespace TorveTec.App.Localization;
+
+/// <summary>The language the user chose; System follows the system's.</summary>
+public enum AppLanguage { System, Spanish, English }
