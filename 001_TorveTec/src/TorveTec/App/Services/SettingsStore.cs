@@ -1,4 +1,5 @@
 using System.Text.Json;
+using System.Text.Json.Serialization;
 using TorveTec.App.Localization;
 
 namespace TorveTec.App.Services;
@@ -10,6 +11,10 @@ public enum AppTheme { System, Light, Dark }
 public sealed record RecentFile(string Path, int PageCount)
 {
     public string FileName => System.IO.Path.GetFileName(Path);
+
+    /// <summary>The page count in the language in force.</summary>
+    [JsonIgnore]
+    public string PagesText => Loc.Instance.Strings.PagesCount(PageCount);
 }
 
 /// <summary>What the app remembers between runs.</summary>

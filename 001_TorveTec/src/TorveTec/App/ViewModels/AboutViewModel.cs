@@ -67,6 +67,9 @@ public sealed class AboutViewModel : ObservableObject
         new("CommunityToolkit.Mvvm 8.4.2", "MIT"),
         new("PdfPig 0.1.16", "Apache-2.0"),
         new("DocumentFormat.OpenXml 3.5.1", "MIT"),
+        new("PDFsharp 6.2.4", "MIT"),
+        new("DiffPlex 1.9.0", "Apache-2.0"),
+        new("Microsoft.Extensions.DependencyInjection", "MIT"),
         new("Xamarin.AndroidX.Core.SplashScreen 1.0.1.15", "Apache-2.0"),
     ];
 }

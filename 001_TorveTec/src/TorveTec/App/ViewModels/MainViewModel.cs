@@ -160,6 +160,12 @@ public sealed partial class MainViewModel : ObservableObject
         Tools.Attach(services);
         OnPropertyChanged(nameof(CanRevealResult));
         LoadPrinters();
+        // A file the host handed in (command line, share) opens once there is a window.
+        if (App.StartupFile is { } file)
+        {
+            App.StartupFile = null;
+            _ = OpenFileAsync(file);
+        }
     }
 
     // ------------------------------------------------------------------
@@ -501,6 +507,9 @@ public sealed partial class MainViewModel : ObservableObject
         foreach (var choice in Formats) choice.ApplyLanguage(Strings, HasText);
         Tools.ApplyLanguage(Strings);
         Updates.ApplyLanguage();
+        // The recent entries show their page count in the new language.
+        Recent.Clear();
+        foreach (var entry in Settings.Recent) Recent.Add(entry);
         OnPropertyChanged(string.Empty);
     }
 

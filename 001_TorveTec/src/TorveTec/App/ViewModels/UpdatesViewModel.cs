@@ -349,6 +349,8 @@ public sealed partial class UpdatesViewModel : ObservableObject
             var progress = new Progress<DownloadProgress>(p =>
             {
                 Progress = p.Fraction;
+                // The whole file is in: what follows is the hash check.
+                IsVerifying = p.Total > 0 && p.Received >= p.Total;
                 ProgressLine = Strings.DownloadedOf(OutputPath.HumanSize(p.Received), total);
             });
 
@@ -359,6 +361,7 @@ public sealed partial class UpdatesViewModel : ObservableObject
             // A null here means the file failed its hash check, and the
             // person is told so rather than asked to run it anyway.
             IsDownloading = false;
+            IsVerifying = false;
             if (path is null)
             {
                 Error = Strings.HashMismatchBody;

@@ -99,12 +99,17 @@ public sealed partial class PageEditorPanel : ToolPanel
 
     /// <summary>
     /// One step earlier for every selected page. Walking them front to back keeps their
-    /// relative order intact.
+    /// relative order intact: a page blocked by the first place, or by a selected page that is
+    /// itself blocked, stays where it is.
     /// </summary>
     [RelayCommand]
     private void MoveBefore()
     {
-        foreach (PageTile tile in Owner.SelectedTiles) Owner.MoveTile(tile, -1);
+        foreach (PageTile tile in Owner.SelectedTiles)
+        {
+            var index = Owner.Tiles.IndexOf(tile);
+            if (index > 0 && !Owner.Tiles[index - 1].IsSelected) Owner.MoveTile(tile, -1);
+        }
     }
 
     /// <summary>
@@ -115,7 +120,11 @@ public sealed partial class PageEditorPanel : ToolPanel
     [RelayCommand]
     private void MoveAfter()
     {
-        foreach (PageTile tile in Owner.SelectedTiles.Reverse()) Owner.MoveTile(tile, 1);
+        foreach (PageTile tile in Owner.SelectedTiles.Reverse())
+        {
+            var index = Owner.Tiles.IndexOf(tile);
+            if (index < Owner.Tiles.Count - 1 && !Owner.Tiles[index + 1].IsSelected) Owner.MoveTile(tile, 1);
+        }
     }
 
     /// <summary>

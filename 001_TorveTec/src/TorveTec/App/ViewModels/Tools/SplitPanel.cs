@@ -23,7 +23,7 @@ public sealed partial class SplitPanel(ToolsViewModel owner)
     public override bool UsesPageGrid => BySelection;
 
     [ObservableProperty]
-    private bool byRanges;
+    private bool byRanges = true;
 
     [ObservableProperty]
     private bool everyN;

@@ -290,6 +290,11 @@ public sealed partial class ImagePanel : ToolPanel
     public ImagePanel(ToolsViewModel owner)
         : base(owner)
     {
+        // Each tile's own checkbox decides whether Run has anything to save.
+        Images.CollectionChanged += (_, e) =>
+        {
+            foreach (ImageTile tile in e.NewItems ?? Array.Empty<ImageTile>()) tile.PropertyChanged += (_, _) => Revalidate();
+        };
     }
 
     /// <summary>
