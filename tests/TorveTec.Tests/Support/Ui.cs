@@ -1,0 +1,62 @@
+using Avalonia;
+using Avalonia.Headless;
+using Microsoft.Extensions.DependencyInjection;
+using TorveTec.App;
+using TorveTec.App.Services;
+using TorveTec.App.ViewModels;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace TorveTec.Tests.Support;
+
+/// <summary>
+/// The real App on Avalonia's headless platform, drawn with Skia, its settings in a file of its
+/// own. Every test that touches Avalonia runs on its UI thread through <see cref="Run"/>.
+/// </summary>
+internal static class Ui
+{
+    private static readonly Lazy<HeadlessUnitTestSession> Session = new(() =>
+    {
+        SettingsStore.Path = Path.Combine(TestPdf.Folder(), "settings.json");
+        return HeadlessUnitTestSession.StartNew(typeof(Ui));
+    });
+
+    public static AppBuilder BuildAvaloniaApp() =>
+        AppBuilder.Configure<TorveTec.App.App>().UseSkia().UseHeadless(new AvaloniaHeadlessPlatformOptions { UseHeadlessDrawing = false });
+
+    public static void Run(Func<Task> test) => Session.Value.Dispatch(async () => { await test(); return 0; }, CancellationToken.None).GetAwaiter().GetResult();
+
+    public static void Run(Action test) => Run(() => { test(); return Task.CompletedTask; });
+
+    /// <summary>A main view model as the program composes it, attached to a window's services.</summary>
+    public static MainViewModel Main(FakeDialogs? dialogs = null, IShellService? shell = null, IPrintService? printer = null)
+    {
+        var vm = Composition.Build().GetRequiredService<MainViewModel>();
+        vm.Attach(new TopLevelServices(dialogs ?? new FakeDialogs(), shell ?? new NullShellService(), true, null, printer ?? new NullPrintService()));
+        return vm;
+    }
+}
+
+/// <summary>Pickers that answer what the test queued, in order; an empty queue is a cancelled picker.</summary>
+internal sealed class FakeDialogs : IFileDialogs
+{
+    public Queue<object?> Answers { get; } = new();
+
+    public FakeDialogs(params object?[] answers)
+    {
+        foreach (var answer in answers) Answers.Enqueue(answer);
+    }
+
+    private T? Next<T>() => Answers.TryDequeue(out var answer) ? (T?)answer : default;
+
+    public Task<string?> PickPdfAsync() => Task.FromResult(Next<string>());
+    public Task<IReadOnlyList<string>> PickPdfsAsync() => Task.FromResult(Next<IReadOnlyList<string>>() ?? []);
+    public Task<PickedFile?> PickImageAsync() => Task.FromResult(Next<PickedFile>());
+    public Task<string?> PickFolderAsync() => Task.FromResult(Next<string>());
+
+    public Task<SaveFolder?> PickSaveFolderAsync() =>
+        Task.FromResult(Next<string>() is { } folder ? new SaveFolder(Path.GetFileName(folder), folder, name => Task.FromResult<Stream>(File.Create(Path.Combine(folder, name)))) : null);
+
+    public Task<SaveTarget?> PickSaveTargetAsync(string suggestedName, string extension, string mimeType) =>
+        Task.FromResult(Next<string>() is { } path ? new SaveTarget(Path.GetFileName(path), path, path, () => Task.FromResult<Stream>(File.Create(path))) : null);
+}
