@@ -26,8 +26,10 @@ internal static class ColumnLayout
         double left = body.Min(line => line.Segments.Min(s => s.Left));
         double right = body.Max(line => line.Segments.Max(s => s.Right));
         // Text spanning under 100 units is too narrow to hold two columns with a 12-unit gutter.
+        // The gutter is looked for where the two columns share a line: a heading or a full-width
+        // line crosses it, and Rebuild keeps those in place.
         if (right - left < 100
-            || !TryFindGutter(body, left, right, out double from, out double to))
+            || !TryFindGutter(body.Where(line => line.Segments.Count > 1).ToList(), left, right, out double from, out double to))
         {
             return false;
         }

@@ -28,6 +28,13 @@ internal static class Ui
 
     public static void Run(Action test) => Run(() => { test(); return Task.CompletedTask; });
 
+    /// <summary>Waits, letting the UI thread work, until <paramref name="condition"/> holds (10 s at most).</summary>
+    public static async Task Until(Func<bool> condition)
+    {
+        for (var waited = 0; !condition() && waited < 10_000; waited += 20) await Task.Delay(20);
+        Assert.True(condition(), "timed out");
+    }
+
     /// <summary>A main view model as the program composes it, attached to a window's services.</summary>
     public static MainViewModel Main(FakeDialogs? dialogs = null, IShellService? shell = null, IPrintService? printer = null)
     {
