@@ -24,8 +24,8 @@ internal static class Samples
             Footer(s, 1);
         },
         s => { s.Text("2. Sales", 72, 90, 16, true); Table(s, 1, 10, 130); Footer(s, 2); },
-        s => { Table(s, 11, 10, 70); Footer(s, 3); },
-        s => { Table(s, 21, 5, 70); s.Text("End of the table and of the report.", 72, 200); Footer(s, 4); });
+        s => { Table(s, 11, 10, 100); Footer(s, 3); },
+        s => { Table(s, 21, 5, 100); s.Text("End of the table and of the report.", 72, 230); Footer(s, 4); });
 
     private static void Footer(Sheet sheet, int page) => sheet.Text($"Page {page} of 4", 280, 800, 9);
 
