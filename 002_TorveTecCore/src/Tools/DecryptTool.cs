@@ -22,6 +22,7 @@ public sealed class DecryptTool : PdfTool<DecryptRequest>
             // attempt counter depends on.
             using var source = PdfSharpGate.Open(request.SourcePath, request.Password ?? string.Empty, PdfDocumentOpenMode.Import);
             using var target = PdfObjects.CopyOf(source);
+            var pages = target.PageCount;
             progress?.Report(0.5);
             PdfObjects.Save(target, request.OutputPath, cancellationToken);
             progress?.Report(1.0);
@@ -31,7 +32,7 @@ public sealed class DecryptTool : PdfTool<DecryptRequest>
                 Kind = Kind,
                 Outputs = [request.OutputPath],
                 OutputDirectory = Path.GetDirectoryName(request.OutputPath),
-                ItemCount = target.PageCount,
+                ItemCount = pages,
                 SizeBytes = new FileInfo(request.OutputPath).Length,
                 Duration = clock.Elapsed
             };

@@ -40,7 +40,8 @@ public sealed class CupsPrintService : IPrintService
 
         try
         {
-            List<string> arguments = [];
+            // The job carries the document's name, not the temporary copy's.
+            List<string> arguments = ["-t", Path.GetFileName(request.FilePath)];
             if (!string.IsNullOrEmpty(request.PrinterName)) arguments.AddRange(["-d", request.PrinterName]);
             arguments.AddRange(["-n", Math.Max(request.Copies, 1).ToString(System.Globalization.CultureInfo.InvariantCulture)]);
             if (request.Pages.Count > 0) arguments.AddRange(["-P", PageRangeParser.Describe(request.Pages).Replace(" ", string.Empty)]);
