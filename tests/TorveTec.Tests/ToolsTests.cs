@@ -1,0 +1,169 @@
+using PdfSharp.Pdf.IO;
+using TorveTec.App.ViewModels;
+using TorveTec.App.ViewModels.Tools;
+using TorveTec.Core.Services;
+using TorveTec.Tests.Support;
+using UglyToad.PdfPig;
+using UglyToad.PdfPig.Exceptions;
+
+namespace TorveTec.Tests;
+
+public class ToolsTests
+{
+    private readonly string _folder = TestPdf.Folder();
+
+    /// <summary>The main window with a document open and the tool of that card open on it.</summary>
+    private async Task<(MainViewModel Main, T Panel)> Open<T>(ToolEntry tool, string pdf, FakeDialogs dialogs, string? password = null) where T : ToolPanel
+    {
+        var vm = Ui.Main(dialogs);
+        await vm.OpenFileAsync(pdf, password);
+        vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards.Single(card => card.Entry == tool));
+        return (vm, (T)vm.Tools.Active!);
+    }
+
+    private static string[] Texts(string path, string? password = null)
+    {
+        using var document = PdfDocument.Open(path, new ParsingOptions { Password = password });
+        return [.. document.GetPages().Select(page => page.Text)];
+    }
+
+    [Fact]
+    public void TheCardsWaitForADocumentAndBackToToolsLeavesThePanel() => Ui.Run(async () =>
+    {
+        var vm = Ui.Main();
+        Assert.All(vm.Tools.Cards, card => Assert.Equal(card.Entry == ToolEntry.Compare, card.IsEnabled));
+
+        await vm.OpenFileAsync(TestPdf.Pages(Path.Combine(_folder, "doc.pdf"), "One"));
+        Assert.All(vm.Tools.Cards, card => Assert.True(card.IsEnabled));
+        vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards[0]);
+        Assert.True(vm.Tools.ShowsPanel && !vm.Tools.ShowsCards);
+        vm.Tools.BackToToolsCommand.Execute(null);
+        Assert.True(vm.Tools.ShowsCards);
+    });
+
+    [Fact]
+    public void SplitByRangesWritesProtectedPartsIntoTheFolder() => Ui.Run(async () =>
+    {
+        var pdf = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "book.pdf"), "P1", "P2", "P3", "P4"), "pw");
+        var (vm, split) = await Open<SplitPanel>(ToolEntry.Split, pdf, new FakeDialogs(_folder), "pw");
+
+        split.RangesText = "1-2, 3-4";
+        Assert.Equal(vm.Strings.SplitPlan(2), split.Summary);
+        await split.RunCommand.ExecuteAsync(null);
+
+        Assert.True(vm.Tools.HasResult);
+        Assert.Equal(["P3", "P4"], Texts(Path.Combine(_folder, "protected-book_dividido_2.pdf"), "pw"));
+        Assert.Throws<PdfDocumentEncryptedException>(() => Texts(Path.Combine(_folder, "protected-book_dividido_1.pdf")));
+    });
+
+    [Fact]
+    public void PagesMovesAndTurnsTheSelectionAndSavesTheEditedCopy() => Ui.Run(async () =>
+    {
+        var output = Path.Combine(_folder, "edited.pdf");
+        var (vm, pages) = await Open<PageEditorPanel>(ToolEntry.Pages, TestPdf.Pages(Path.Combine(_folder, "three.pdf"), "One", "Two", "Three"), new FakeDialogs(output));
+        var tiles = vm.Tools.Tiles;
+
+        // A selection at the edge stays as it is.
+        tiles[0].IsSelected = tiles[1].IsSelected = true;
+        pages.MoveBeforeCommand.Execute(null);
+        Assert.Equal([1, 2, 3], tiles.Select(tile => tile.SourcePage));
+
+        pages.SelectNoneCommand.Execute(null);
+        tiles[2].IsSelected = true;
+        pages.MoveBeforeCommand.Execute(null);
+        pages.MoveBeforeCommand.Execute(null);
+        pages.RotateRightCommand.Execute(null);
+        await pages.RunCommand.ExecuteAsync(null);
+
+        using var document = PdfDocument.Open(output);
+        Assert.Equal(["Three", "One", "Two"], document.GetPages().Select(page => page.Text));
+        Assert.Equal(90, document.GetPage(1).Rotation.Value);
+    });
+
+    [Fact]
+    public void DeletePagesFindsTheBlankPageAndRefusesToDeleteEverything() => Ui.Run(async () =>
+    {
+        var output = Path.Combine(_folder, "kept.pdf");
+        var pdf = TestPdf.Create(Path.Combine(_folder, "gap.pdf"), sheet => sheet.Lines("One"), _ => { }, sheet => sheet.Lines("Three"));
+        var (vm, delete) = await Open<PageEditorPanel>(ToolEntry.Delete, pdf, new FakeDialogs(output));
+
+        await delete.DetectBlankCommand.ExecuteAsync(null);
+        Assert.Equal([2], vm.Tools.SelectedTiles.Select(tile => tile.SourcePage));
+        delete.MarkCommand.Execute(null);
+        Assert.Equal("2", delete.DeleteList);
+
+        delete.DeleteList = "1-3";
+        Assert.Equal(vm.Strings.CannotDeleteEverything, delete.Error);
+        await delete.RunCommand.ExecuteAsync(null);
+
+        Assert.Equal(["One", "Three"], Texts(output));
+    });
+
+    [Fact]
+    public void EncryptProtectsACopyOfADocumentOpenedWithItsUserPassword() => Ui.Run(async () =>
+    {
+        var output = Path.Combine(_folder, "locked.pdf");
+        var pdf = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "mine.pdf"), "Mine"), "user", owner: "owner");
+        var (vm, encrypt) = await Open<EncryptPanel>(ToolEntry.Encrypt, pdf, new FakeDialogs(output), "user");
+
+        encrypt.Password = "n3w-Secret!";
+        encrypt.Repeated = "n3w-Secret";
+        Assert.True(encrypt.ShowMismatch);
+        encrypt.Repeated = "n3w-Secret!";
+        encrypt.AllowPrinting = false;
+        await encrypt.RunCommand.ExecuteAsync(null);
+
+        Assert.True(vm.Tools.HasResult, vm.Tools.Error);
+        Assert.Throws<PdfDocumentEncryptedException>(() => Texts(output));
+        Assert.Equal(["Mine"], Texts(output, "n3w-Secret!"));
+        using var locked = PdfReader.Open(output, "n3w-Secret!", PdfDocumentOpenMode.Import);
+        Assert.False(locked.SecuritySettings.PermitPrint);
+    });
+
+    [Fact]
+    public void DecryptCountsWrongPasswordsButNotACancelledDialog() => Ui.Run(async () =>
+    {
+        var output = Path.Combine(_folder, "open.pdf");
+        var pdf = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "shut.pdf"), "Shut"), "pw");
+        var dialogs = new FakeDialogs(Path.Combine(_folder, "x.pdf"));
+        var (vm, decrypt) = await Open<DecryptPanel>(ToolEntry.Decrypt, pdf, dialogs, "pw");
+
+        decrypt.Password = "wrong";
+        await decrypt.RunCommand.ExecuteAsync(null);
+        Assert.Equal(vm.Strings.AttemptsLeft(4), decrypt.Summary);
+        decrypt.Password = "wrong";
+        await decrypt.RunCommand.ExecuteAsync(null);   // the save dialog is cancelled
+        Assert.Equal(vm.Strings.AttemptsLeft(4), decrypt.Summary);
+        for (var attempt = 0; attempt < 4; attempt++)
+        {
+            dialogs.Answers.Enqueue(Path.Combine(_folder, "x.pdf"));
+            decrypt.Password = "wrong";
+            await decrypt.RunCommand.ExecuteAsync(null);
+        }
+        Assert.True(vm.Tools.PasswordThrottled);
+        Assert.False(decrypt.CanRun);
+
+        vm.Tools.ResetPasswordAttempts();
+        dialogs.Answers.Enqueue(output);
+        decrypt.Password = "pw";
+        await decrypt.RunCommand.ExecuteAsync(null);
+        Assert.Equal(["Shut"], Texts(output));
+    });
+
+    [Fact]
+    public void ACancelledRunIsNotReportedAsADamagedDocument() => Ui.Run(async () =>
+    {
+        var pdf = TestPdf.Pages(Path.Combine(_folder, "long.pdf"), [.. Enumerable.Range(1, 300).Select(page => $"Page {page}")]);
+        var (vm, split) = await Open<SplitPanel>(ToolEntry.Split, pdf, new FakeDialogs(_folder));
+        split.Single = true;
+
+        var run = split.RunCommand.ExecuteAsync(null);
+        await Ui.Until(() => vm.Tools.IsWorking);
+        vm.Tools.CancelWorkCommand.Execute(null);
+        await run;
+
+        Assert.Null(split.Error);
+        Assert.Null(vm.Tools.Error);
+        Assert.False(vm.Tools.HasResult);
+    });
+}
