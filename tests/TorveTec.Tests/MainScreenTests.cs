@@ -110,6 +110,22 @@ public class MainScreenTests
         window.Close();
     });
 
+    [Fact]
+    public void TheSingleViewListsTheRecentFilesAndTheFormats() => Ui.Run(async () =>
+    {
+        var vm = Ui.Main();
+        await vm.OpenFileAsync(TestPdf.Pages(Path.Combine(_folder, "phone.pdf"), "One", "Two"));
+        var window = new Window { Content = new MobileMainView { DataContext = vm } };
+        window.Show();
+        Dispatcher.UIThread.RunJobs();
+
+        var texts = window.GetVisualDescendants().OfType<TextBlock>().Select(text => text.Text).ToList();
+        Assert.Contains("phone.pdf", texts);
+        Assert.Contains(vm.Strings.PagesCount(2), texts);
+        Assert.Equal(vm.Formats.Count, window.GetVisualDescendants().OfType<RadioButton>().Count(radio => radio.Classes.Contains("chip")));
+        window.Close();
+    });
+
     private static int Darkest(Avalonia.Media.Imaging.WriteableBitmap frame, double x, double y, double size)
     {
         using var buffer = frame.Lock();

@@ -1,0 +1,162 @@
+using Avalonia.Controls;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Validation;
+using TorveTec.App.Controls;
+using TorveTec.App.ViewModels;
+using TorveTec.App.ViewModels.Compare;
+using TorveTec.App.ViewModels.Tools;
+using TorveTec.App.Views.Compare;
+using TorveTec.Core.Compare;
+using TorveTec.Core.Compare.Models;
+using TorveTec.Core.Models;
+using TorveTec.Tests.Support;
+using UglyToad.PdfPig;
+
+namespace TorveTec.Tests;
+
+public class CompareTests
+{
+    private readonly string _folder = TestPdf.Folder();
+
+    private string Contract(string name, params string[] clauses) =>
+        TestPdf.Create(Path.Combine(_folder, name), sheet => sheet.Lines(clauses));
+
+    private static readonly string[] Original =
+    [
+        "1. The tenant pays the rent monthly.",
+        "2. The deposit is two months of rent.",
+        "3. Pets are not allowed in the flat.",
+        "4. Smoking is not allowed inside.",
+        "5. The contract lasts one year.",
+        "6. Either party may end it with notice.",
+        "7. Repairs are paid by the owner.",
+        "8. The rent rises once a year.",
+        "9. Disputes go to the local court.",
+    ];
+
+    // Clause 4 deleted, a parking clause added, clause 8 modified, clause 2 moved to the end.
+    private static readonly string[] Revised =
+    [
+        "1. The tenant pays the rent monthly.",
+        "3. Pets are not allowed in the flat.",
+        "5. The contract lasts one year.",
+        "6. Either party may end it with notice.",
+        "Parking is included with the flat.",
+        "7. Repairs are paid by the owner.",
+        "8. The rent rises twice a year.",
+        "9. Disputes go to the local court.",
+        "2. The deposit is two months of rent.",
+    ];
+
+    /// <summary>The Compare tool open in the Tools section, with the documents dropped on it.</summary>
+    private static async Task<(MainViewModel Main, CompareSelectionViewModel Selection)> Choose(FakeDialogs? dialogs, params string[] paths)
+    {
+        var vm = Ui.Main(dialogs);
+        vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards.Single(card => card.Entry == ToolEntry.Compare));
+        foreach (var path in paths) await vm.Tools.CompareSelection!.AddAsync(path);
+        return (vm, vm.Tools.CompareSelection!);
+    }
+
+    [Fact]
+    public void ComparingFindsEachKindOfChangeAndTheResultScreenJumpsToThem() => Ui.Run(async () =>
+    {
+        var (vm, selection) = await Choose(null, Contract("a.pdf", Original), Contract("b.pdf", Revised));
+        await selection.CompareCommand.ExecuteAsync(null);
+
+        var result = vm.Tools.Comparison!;
+        Assert.True(vm.Tools.ShowsCompareResult);
+        Assert.Equal((1, 1, 1, 1), (result.Deleted, result.Added, result.Modified, result.Moved));
+        Assert.Equal(Enumerable.Range(1, result.Total), result.Result.Changes.Select(change => change.Number));
+
+        var view = new CompareResultView { DataContext = result };
+        var window = new Window { Width = 1400, Height = 900, Content = view };
+        window.Show();
+        Dispatcher.UIThread.RunJobs();
+        Assert.All(view.GetVisualDescendants().OfType<CompareDocumentView>(), side => Assert.True(side.IsEffectivelyVisible));
+        var added = result.Rows.Single(row => row.Kind == ChangeKind.Added);
+        result.SelectChangeCommand.Execute(added);
+        Assert.Contains(result.SlotsB.SelectMany(slot => slot.Highlights), highlight => highlight.IsSelected && highlight.Kind == ChangeKind.Added);
+        window.Width = 700;
+        Dispatcher.UIThread.RunJobs();
+        Assert.True(result.IsNarrow);
+        result.ShowTabCommand.Execute("new");
+        Assert.True(result.ShowsViewerB && !result.ShowsViewerA);
+        window.Close();
+    });
+
+    [Fact]
+    public void AProtectedDocumentIsUnlockedTheSameFileIsRefusedAndOptionsHideAChange() => Ui.Run(async () =>
+    {
+        var a = Contract("a.pdf", "Hello world, this is the text.");
+        var b = TestPdf.Protect(Contract("b.pdf", "HELLO WORLD, this is the text."), "pw");
+        var (vm, selection) = await Choose(null, a, b);
+
+        Assert.True(selection.SlotB.NeedsPassword);
+        selection.SlotB.Password = "bad";
+        await selection.UnlockBCommand.ExecuteAsync(null);
+        Assert.Equal(vm.Strings.WrongPassword, selection.SlotB.Error);
+        selection.SlotB.Password = "pw";
+        await selection.UnlockBCommand.ExecuteAsync(null);
+        Assert.True(selection.SlotB.IsLoaded);
+
+        selection.IgnoreCase = true;
+        await selection.CompareCommand.ExecuteAsync(null);
+        Assert.True(vm.Tools.Comparison!.AreIdentical);
+
+        var (_, same) = await Choose(null, a, a);
+        await same.CompareCommand.ExecuteAsync(null);
+        Assert.Equal(vm.Strings.CompareSameFile, same.Error);
+    });
+
+    [Fact]
+    public void TheReportExportsAsAnnotatedPdfWordAndMarkdown() => Ui.Run(async () =>
+    {
+        var (pdf, docx, md) = (Path.Combine(_folder, "r.pdf"), Path.Combine(_folder, "r.docx"), Path.Combine(_folder, "r.md"));
+        var b = TestPdf.Protect(Contract("b.pdf", Revised), "user", owner: "owner");
+        var (vm, selection) = await Choose(new FakeDialogs(pdf, docx, md), Contract("a.pdf", Original), b);
+        selection.SlotB.Password = "user";
+        await selection.UnlockBCommand.ExecuteAsync(null);
+        await selection.CompareCommand.ExecuteAsync(null);
+        var result = vm.Tools.Comparison!;
+
+        await result.ExportPdfCommand.ExecuteAsync(null);
+        await result.ExportDocxCommand.ExecuteAsync(null);
+        await result.ExportMarkdownCommand.ExecuteAsync(null);
+
+        Assert.Null(result.Error);
+        using (var report = PdfDocument.Open(pdf, new ParsingOptions { Password = "user" }))
+        {
+            Assert.Equal(2, report.NumberOfPages);
+            Assert.Contains(result.L.CompareChangesCount(result.Total).Split(' ')[1], report.GetPage(1).Text, StringComparison.OrdinalIgnoreCase);
+            Assert.Equal(result.Total, report.GetPage(2).GetAnnotations().Count());
+        }
+        using (var word = WordprocessingDocument.Open(docx, false))
+        {
+            Assert.Empty(new OpenXmlValidator().Validate(word));
+            var rows = word.MainDocumentPart!.Document!.Body!.Descendants<DocumentFormat.OpenXml.Wordprocessing.Table>().Last().Elements<DocumentFormat.OpenXml.Wordprocessing.TableRow>().ToList();
+            Assert.Equal(result.Total + 1, rows.Count);
+            Assert.Equal(6, rows[0].Elements<DocumentFormat.OpenXml.Wordprocessing.TableCell>().Count());
+        }
+        Assert.Contains("|---:|---|---:|---:|---|---|", File.ReadAllText(md));
+    });
+
+    [Fact]
+    public void TheNormalizerFoldsWhatTheOptionsIgnoreAndEnglishPageLabelsAreRunningContent()
+    {
+        var all = new CompareOptions { IgnoreTypography = true, IgnoreCase = true, IgnorePunctuation = true };
+        Assert.Equal(TextNormalizer.Word("“Rent”—due.", all), TextNormalizer.Word("\"rent\"-due", all));
+        Assert.NotEqual(TextNormalizer.Word("Rent", new CompareOptions()), TextNormalizer.Word("rent", new CompareOptions()));
+
+        ComparedLine Line(int page, string text, double top) =>
+            new() { Page = page, Text = text, Box = new PdfRect(72, top, 100, 10), Words = [] };
+        var pages = Enumerable.Range(1, 3).Select(n => new ComparedPage
+        {
+            Number = n, Width = 595, Height = 842,
+            Lines = [Line(n, "Body text " + n, 300), Line(n, $"Page {n} of 3", 800)],
+        }).ToList();
+        Assert.Equal(3, HeaderFooterDetector.Mark(pages));
+        Assert.All(pages, page => Assert.True(page.Lines[1].IsRunningContent && !page.Lines[0].IsRunningContent));
+    }
+}
