@@ -1,7 +1,12 @@
+using Avalonia.Controls;
+using Avalonia.Threading;
+using Avalonia.VisualTree;
 using PdfSharp.Pdf.IO;
+using TorveTec.App.Controls;
+using TorveTec.App.Views.Compare;
+using TorveTec.App.Views.Tools;
 using TorveTec.App.ViewModels;
 using TorveTec.App.ViewModels.Tools;
-using TorveTec.Core.Services;
 using TorveTec.Tests.Support;
 using UglyToad.PdfPig;
 using UglyToad.PdfPig.Exceptions;
@@ -28,17 +33,30 @@ public class ToolsTests
     }
 
     [Fact]
-    public void TheCardsWaitForADocumentAndBackToToolsLeavesThePanel() => Ui.Run(async () =>
+    public void TheToolsSectionShowsOneAreaAtATimeAndTheCardsWaitForADocument() => Ui.Run(async () =>
     {
         var vm = Ui.Main();
+        var pane = new ToolsPane { DataContext = vm.Tools };
+        var window = new Window { Content = pane, Width = 1200, Height = 800 };
+        window.Show();
+        string[] Shown()
+        {
+            Dispatcher.UIThread.RunJobs();
+            return [.. ((Panel)pane.Content!).Children.Where(area => area.IsVisible).SelectMany(area => area.GetVisualDescendants().Prepend(area))
+                .Where(control => control is ToolCardsView or ToolResultView or CompareSelectionView or PageThumbnailGrid || control is ContentControl { Content: ToolPanel })
+                .Select(control => control.GetType().Name)];
+        }
         Assert.All(vm.Tools.Cards, card => Assert.Equal(card.Entry == ToolEntry.Compare, card.IsEnabled));
+        Assert.Equal(["ToolCardsView"], Shown());
 
         await vm.OpenFileAsync(TestPdf.Pages(Path.Combine(_folder, "doc.pdf"), "One"));
         Assert.All(vm.Tools.Cards, card => Assert.True(card.IsEnabled));
-        vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards[0]);
-        Assert.True(vm.Tools.ShowsPanel && !vm.Tools.ShowsCards);
+        vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards.Single(card => card.Entry == ToolEntry.Pages));
+        Assert.Equal(["ContentControl", "PageThumbnailGrid"], Shown());
         vm.Tools.BackToToolsCommand.Execute(null);
-        Assert.True(vm.Tools.ShowsCards);
+        vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards.Single(card => card.Entry == ToolEntry.Compare));
+        Assert.Equal(["CompareSelectionView"], Shown());
+        window.Close();
     });
 
     [Fact]

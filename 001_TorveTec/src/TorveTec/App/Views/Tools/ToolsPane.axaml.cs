@@ -28,8 +28,9 @@ public partial class ToolsPane : UserControl
 
         areas.Children.Add(Visible(new ScrollViewer { Content = new ToolCardsView { Margin = new Thickness(20) } }, "ShowsCards"));
         areas.Children.Add(Visible(new ToolResultView(), "ShowsResultArea"));
-        areas.Children.Add(Visible(new CompareSelectionView { [!DataContextProperty] = new Binding("CompareSelection") }, "ShowsCompareSelection"));
-        areas.Children.Add(Visible(new CompareResultView { [!DataContextProperty] = new Binding("Comparison") }, "ShowsCompareResult"));
+        // The compare views take their own view models; the panel around each keeps the pane's.
+        areas.Children.Add(Visible(new Panel { Children = { new CompareSelectionView { [!DataContextProperty] = new Binding("CompareSelection") } } }, "ShowsCompareSelection"));
+        areas.Children.Add(Visible(new Panel { Children = { new CompareResultView { [!DataContextProperty] = new Binding("Comparison") } } }, "ShowsCompareResult"));
 
         var tool = new Grid { ColumnDefinitions = new ColumnDefinitions("380,*") };
         areas.Children.Add(Visible(tool, "ShowsPanel"));
