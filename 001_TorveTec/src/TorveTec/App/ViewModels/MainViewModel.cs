@@ -398,7 +398,7 @@ public sealed partial class MainViewModel : ObservableObject
             {
                 PdfOutputIsSourceException => Strings.OutputIsSourceBody,
                 PdfNoTextException => Strings.NoTextBody,
-                PdfConversionException { Problem: PdfProblem.WriteFailed } or IOException or UnauthorizedAccessException => Strings.WriteFailedBody,
+                PdfConversionException { Problem: PdfProblem.WriteFailed } or IOException or UnauthorizedAccessException => Strings.WriteFailedTitle + " " + Strings.WriteFailedBody,
                 _ => Strings.DamagedBody,
             };
             Screen = MainScreen.Document;

@@ -84,6 +84,7 @@ public partial class ToolsPane : UserControl
                     {
                         Label("L.WatermarkText"),
                         new TextBox { [!TextBox.TextProperty] = new Binding("Text") { Mode = BindingMode.TwoWay } },
+                        Tertiary("L.LatinCharactersOnly"),
                         Secondary("Notice"),
                         Label("L.WatermarkTypefaceAndSize"),
                         new ComboBox
