@@ -124,5 +124,9 @@ public class WatermarkAndImagesTests
         var tiled = WatermarkLayout.For(new WatermarkSpec { Text = "MARK", Placement = WatermarkPlacement.Tiled }, 595, 842);
         Assert.True(tiled.Stamps.Count > 1);
         Assert.Empty(WatermarkLayout.For(new WatermarkSpec { Text = " " }, 595, 842).Stamps);
+        var picture = new WatermarkImage { Width = 2, Height = 1, Rgba = new byte[8] };
+        var small = WatermarkLayout.For(new WatermarkSpec { Content = WatermarkContent.Image, Image = picture, ImageScalePercent = 20, Rotation = 0, Placement = WatermarkPlacement.Tiled }, 595, 842);
+        Assert.Equal(119, small.Stamps[0].Width, 3);
+        Assert.True(small.Stamps.Count > 4);
     }
 }

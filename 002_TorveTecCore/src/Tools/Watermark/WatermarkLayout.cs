@@ -87,9 +87,9 @@ public static class WatermarkLayout
             // Height follows the picture's aspect ratio. A 200×100 px image at 238 pt wide becomes
             // 119 pt high.
             double height = width * image.Height / image.Width;
-            // The scale can also grow the picture, until its rotated box touches the margined area
-            // on one axis.
-            double scale = FitScale(width, height, spec.Rotation, availableWidth, availableHeight);
+            // The picture keeps the chosen share of the page width; it only shrinks when its
+            // rotated box would not fit the margined area.
+            double scale = Math.Min(1.0, FitScale(width, height, spec.Rotation, availableWidth, availableHeight));
             return (width * scale, height * scale, spec.FontSize);
         }
 
