@@ -17,15 +17,6 @@ public class ToolsTests
 {
     private readonly string _folder = TestPdf.Folder();
 
-    /// <summary>The main window with a document open and the tool of that card open on it.</summary>
-    private async Task<(MainViewModel Main, T Panel)> Open<T>(ToolEntry tool, string pdf, FakeDialogs dialogs, string? password = null) where T : ToolPanel
-    {
-        var vm = Ui.Main(dialogs);
-        await vm.OpenFileAsync(pdf, password);
-        vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards.Single(card => card.Entry == tool));
-        return (vm, (T)vm.Tools.Active!);
-    }
-
     private static string[] Texts(string path, string? password = null)
     {
         using var document = PdfDocument.Open(path, new ParsingOptions { Password = password });
@@ -63,7 +54,7 @@ public class ToolsTests
     public void SplitByRangesWritesProtectedPartsIntoTheFolder() => Ui.Run(async () =>
     {
         var pdf = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "book.pdf"), "P1", "P2", "P3", "P4"), "pw");
-        var (vm, split) = await Open<SplitPanel>(ToolEntry.Split, pdf, new FakeDialogs(_folder), "pw");
+        var (vm, split) = await Ui.OpenTool<SplitPanel>(ToolEntry.Split, pdf, new FakeDialogs(_folder), "pw");
 
         split.RangesText = "1-2, 3-4";
         Assert.Equal(vm.Strings.SplitPlan(2), split.Summary);
@@ -78,7 +69,7 @@ public class ToolsTests
     public void PagesMovesAndTurnsTheSelectionAndSavesTheEditedCopy() => Ui.Run(async () =>
     {
         var output = Path.Combine(_folder, "edited.pdf");
-        var (vm, pages) = await Open<PageEditorPanel>(ToolEntry.Pages, TestPdf.Pages(Path.Combine(_folder, "three.pdf"), "One", "Two", "Three"), new FakeDialogs(output));
+        var (vm, pages) = await Ui.OpenTool<PageEditorPanel>(ToolEntry.Pages, TestPdf.Pages(Path.Combine(_folder, "three.pdf"), "One", "Two", "Three"), new FakeDialogs(output));
         var tiles = vm.Tools.Tiles;
 
         // A selection at the edge stays as it is.
@@ -103,7 +94,7 @@ public class ToolsTests
     {
         var output = Path.Combine(_folder, "kept.pdf");
         var pdf = TestPdf.Create(Path.Combine(_folder, "gap.pdf"), sheet => sheet.Lines("One"), _ => { }, sheet => sheet.Lines("Three"));
-        var (vm, delete) = await Open<PageEditorPanel>(ToolEntry.Delete, pdf, new FakeDialogs(output));
+        var (vm, delete) = await Ui.OpenTool<PageEditorPanel>(ToolEntry.Delete, pdf, new FakeDialogs(output));
 
         await delete.DetectBlankCommand.ExecuteAsync(null);
         Assert.Equal([2], vm.Tools.SelectedTiles.Select(tile => tile.SourcePage));
@@ -122,7 +113,7 @@ public class ToolsTests
     {
         var output = Path.Combine(_folder, "locked.pdf");
         var pdf = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "mine.pdf"), "Mine"), "user", owner: "owner");
-        var (vm, encrypt) = await Open<EncryptPanel>(ToolEntry.Encrypt, pdf, new FakeDialogs(output), "user");
+        var (vm, encrypt) = await Ui.OpenTool<EncryptPanel>(ToolEntry.Encrypt, pdf, new FakeDialogs(output), "user");
 
         encrypt.Password = "n3w-Secret!";
         encrypt.Repeated = "n3w-Secret";
@@ -144,7 +135,7 @@ public class ToolsTests
         var output = Path.Combine(_folder, "open.pdf");
         var pdf = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "shut.pdf"), "Shut"), "pw");
         var dialogs = new FakeDialogs(Path.Combine(_folder, "x.pdf"));
-        var (vm, decrypt) = await Open<DecryptPanel>(ToolEntry.Decrypt, pdf, dialogs, "pw");
+        var (vm, decrypt) = await Ui.OpenTool<DecryptPanel>(ToolEntry.Decrypt, pdf, dialogs, "pw");
 
         decrypt.Password = "wrong";
         await decrypt.RunCommand.ExecuteAsync(null);
@@ -172,7 +163,7 @@ public class ToolsTests
     public void ACancelledRunIsNotReportedAsADamagedDocument() => Ui.Run(async () =>
     {
         var pdf = TestPdf.Pages(Path.Combine(_folder, "long.pdf"), [.. Enumerable.Range(1, 300).Select(page => $"Page {page}")]);
-        var (vm, split) = await Open<SplitPanel>(ToolEntry.Split, pdf, new FakeDialogs(_folder));
+        var (vm, split) = await Ui.OpenTool<SplitPanel>(ToolEntry.Split, pdf, new FakeDialogs(_folder));
         split.Single = true;
 
         var run = split.RunCommand.ExecuteAsync(null);

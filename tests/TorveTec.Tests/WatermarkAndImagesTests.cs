@@ -13,14 +13,6 @@ public class WatermarkAndImagesTests
 {
     private readonly string _folder = TestPdf.Folder();
 
-    private async Task<(TorveTec.App.ViewModels.MainViewModel Main, T Panel)> Open<T>(ToolEntry tool, string pdf, FakeDialogs dialogs, string? password = null) where T : ToolPanel
-    {
-        var vm = Ui.Main(dialogs);
-        await vm.OpenFileAsync(pdf, password);
-        vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards.Single(card => card.Entry == tool));
-        return (vm, (T)vm.Tools.Active!);
-    }
-
     /// <summary>The text of the content stream of each layer of a page, bottom first.</summary>
     private static string[] Layers(string path, int page)
     {
@@ -35,7 +27,7 @@ public class WatermarkAndImagesTests
         var over = Path.Combine(_folder, "over.pdf");
         var behind = Path.Combine(_folder, "behind.pdf");
         var pdf = TestPdf.Pages(Path.Combine(_folder, "draft.pdf"), "One", "Two", "Three");
-        var (vm, watermark) = await Open<WatermarkPanel>(ToolEntry.Watermark, pdf, new FakeDialogs(over, behind));
+        var (vm, watermark) = await Ui.OpenTool<WatermarkPanel>(ToolEntry.Watermark, pdf, new FakeDialogs(over, behind));
 
         watermark.Text = "DRAFT";
         watermark.RotationIndex = 0;
@@ -73,7 +65,7 @@ public class WatermarkAndImagesTests
         var png = TestPdf.Png(20, 10, 0, 90, 200, alpha: 128);
         var dialogs = new FakeDialogs(new PickedFile("bad.png", () => Task.FromResult<Stream>(new MemoryStream([1, 2, 3]))),
             new PickedFile("logo.png", () => Task.FromResult<Stream>(new MemoryStream(png))), output);
-        var (vm, watermark) = await Open<WatermarkPanel>(ToolEntry.Watermark, pdf, dialogs, "pw");
+        var (vm, watermark) = await Ui.OpenTool<WatermarkPanel>(ToolEntry.Watermark, pdf, dialogs, "pw");
 
         await watermark.PickImageCommand.ExecuteAsync(null);
         Assert.Equal(vm.Strings.ImageUnreadable, watermark.Error);
@@ -98,7 +90,7 @@ public class WatermarkAndImagesTests
             sheet.Page.AddPng(TestPdf.Png(40, 30, 0, 255, 0), new PdfRectangle(200, 500, 300, 575));
             sheet.Page.AddPng(TestPdf.Png(40, 30, 0, 0, 255), new PdfRectangle(330, 500, 430, 575));
         });
-        var (vm, images) = await Open<ImagePanel>(ToolEntry.Images, pdf, new FakeDialogs(_folder));
+        var (vm, images) = await Ui.OpenTool<ImagePanel>(ToolEntry.Images, pdf, new FakeDialogs(_folder));
         await Ui.Until(() => images.Images.Count == 3);
 
         images.ToggleAllCommand.Execute(null);

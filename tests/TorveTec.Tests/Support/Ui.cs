@@ -4,6 +4,7 @@ using Microsoft.Extensions.DependencyInjection;
 using TorveTec.App;
 using TorveTec.App.Services;
 using TorveTec.App.ViewModels;
+using TorveTec.App.ViewModels.Tools;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -33,6 +34,15 @@ internal static class Ui
     {
         for (var waited = 0; !condition() && waited < 10_000; waited += 20) await Task.Delay(20);
         Assert.True(condition(), "timed out");
+    }
+
+    /// <summary>The main window with a document open and the tool of that card open on it.</summary>
+    public static async Task<(MainViewModel Main, T Panel)> OpenTool<T>(ToolEntry tool, string pdf, FakeDialogs dialogs, string? password = null) where T : ToolPanel
+    {
+        var vm = Main(dialogs);
+        await vm.OpenFileAsync(pdf, password);
+        vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards.Single(card => card.Entry == tool));
+        return (vm, (T)vm.Tools.Active!);
     }
 
     /// <summary>A main view model as the program composes it, attached to a window's services.</summary>
