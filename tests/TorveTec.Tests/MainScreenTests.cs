@@ -1,6 +1,8 @@
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Headless;
+using Avalonia.Input;
+using Avalonia.Input.Platform;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using TorveTec.App.Controls;
@@ -107,6 +109,12 @@ public class MainScreenTests
         var origin = page.TranslatePoint(new Avalonia.Point(0, 0), window)!.Value;
         var scale = page.Bounds.Width / 595;
         Assert.True(Darkest(frame, origin.X + 80 * scale, origin.Y + 140 * scale, 120 * scale) < 100);
+
+        // A path copied as text opens with Ctrl+V.
+        var pasted = TestPdf.Pages(Path.Combine(_folder, "pasted.pdf"), "Pasted");
+        await window.Clipboard!.SetTextAsync(pasted);
+        window.KeyPressQwerty(PhysicalKey.V, RawInputModifiers.Control);
+        await Ui.Until(() => vm.Document?.FilePath == pasted);
         window.Close();
     });
 
