@@ -79,6 +79,13 @@ public class WatermarkAndImagesTests
         var images = document.Pages[0].Resources.Elements.GetDictionary("/XObject")!;
         var image = (PdfDictionary)((PdfSharp.Pdf.Advanced.PdfReference)images.Elements.Values.First()!).Value;
         Assert.True(image.Elements.ContainsKey("/SMask"));
+
+        // Restrictions without an open password: the document opens and shows as protected, and
+        // the panel says the stamped copy comes out without them.
+        var restricted = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "restricted.pdf"), "Restricted"), "", owner: "owner");
+        var (owned, panel) = await Ui.OpenTool<WatermarkPanel>(ToolEntry.Watermark, restricted, new FakeDialogs());
+        Assert.Equal(owned.Strings.Yes, owned.ProtectedText);
+        Assert.True(panel.DropsRestrictions);
     });
 
     [Fact]

@@ -45,7 +45,7 @@ public sealed class PdfDocumentReader
             SizeBytes = file.Exists ? file.Length : 0,
             PageCount = document.NumberOfPages,
             PdfVersion = document.Version.ToString("0.0", CultureInfo.InvariantCulture),
-            IsEncrypted = !string.IsNullOrEmpty(password),
+            IsEncrypted = document.IsEncrypted,
             PagesWithText = pagesWithText,
             Title = Clean(document.Information.Title),
             Author = Clean(document.Information.Author)
