@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using TorveTec.Core.Models;
 using TorveTec.Core.Pdf;
+using TorveTec.Core.Tools;
 using TorveTec.Core.Writers;
 
 namespace TorveTec.Core.Services;
@@ -76,7 +77,7 @@ public sealed class ConversionService
             }
             catch (Exception exception)
             {
-                TryDelete(part);
+                PdfObjects.TryDelete(part);
                 if (exception is IOException or UnauthorizedAccessException)
                 {
                     throw new PdfConversionException(PdfProblem.WriteFailed, "No se ha podido escribir el resultado.", exception);
@@ -87,16 +88,5 @@ public sealed class ConversionService
             progress?.Report(new ConversionProgress { Stage = ConversionStage.Done, Current = document.Pages.Count, Total = document.Pages.Count });
             return new ConversionResult(request.OutputPath, document, clock.Elapsed);
         }, cancellationToken);
-    }
-
-    private static void TryDelete(string path)
-    {
-        try
-        {
-            if (File.Exists(path)) File.Delete(path);
-        }
-        catch (IOException)
-        {
-        }
     }
 }

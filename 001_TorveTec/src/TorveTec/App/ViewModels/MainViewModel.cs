@@ -33,6 +33,7 @@ public sealed partial class MainViewModel : ObservableObject
     private readonly PdfDocumentReader _reader = new();
     private IFileDialogs? _dialogs;
     private IShellService _shell = App.Shell;
+    private IClipboard? _clipboard;
     private PdfPreviewSession? _session;
     private CancellationTokenSource? _converting;
     private string? _resultPath;
@@ -488,8 +489,6 @@ public sealed partial class MainViewModel : ObservableObject
 
     [RelayCommand]
     private void CloseAbout() => IsAboutOpen = false;
-
-    private IClipboard? _clipboard;
 
     [RelayCommand]
     private async Task CopySystemInfoAsync()
