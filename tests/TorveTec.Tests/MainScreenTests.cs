@@ -39,9 +39,12 @@ public class MainScreenTests
     {
         var pdf = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "secret.pdf"), "Secret"), "s3cret");
         var vm = Ui.Main();
+        await vm.OpenFileAsync(TestPdf.Pages(Path.Combine(_folder, "open.pdf"), "Open"));
 
+        // Opened while another document is open: the card shows, not the old document behind it.
         await vm.OpenFileAsync(pdf);
         Assert.Equal(MainScreen.Password, vm.Screen);
+        Assert.False(vm.HasDocument || vm.Tools.HasDocument);
         Assert.Contains("protected-secret.pdf", vm.PasswordPrompt);
 
         vm.Password = "wrong";

@@ -22,17 +22,18 @@ public class MergeTests
         var b = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "b.pdf"), "B1"), "pw");
         var c = TestPdf.Pages(Path.Combine(_folder, "c.pdf"), "C1");
         var output = Path.Combine(_folder, "merged.pdf");
-        var vm = Ui.Main(new FakeDialogs(new[] { a, b, c }, new[] { c }, output));
+        var vm = Ui.Main(new FakeDialogs(new[] { a, b, c }, output));
 
+        // The protected document in the middle of the pick waits for its password; the others are added.
         await vm.AddDocumentsCommand.ExecuteAsync(null);
         Assert.Equal(vm.Strings.FileNeedsPassword("protected-b.pdf"), vm.MergeError);
+        Assert.Equal(["a.pdf", "c.pdf"], vm.MergeItems.Select(item => item.FileName));
         vm.MergePassword = "nope";
         await vm.UnlockMergeCommand.ExecuteAsync(null);
         Assert.Equal(vm.Strings.WrongPassword, vm.MergeError);
         vm.MergePassword = "pw";
         await vm.UnlockMergeCommand.ExecuteAsync(null);
-        await vm.AddDocumentsCommand.ExecuteAsync(null);
-        Assert.Equal(["a.pdf", "protected-b.pdf", "c.pdf"], vm.MergeItems.Select(item => item.FileName));
+        Assert.Equal(["a.pdf", "c.pdf", "protected-b.pdf"], vm.MergeItems.Select(item => item.FileName));
 
         vm.MoveUpCommand.Execute(vm.MergeItems[2]);
         vm.RemoveFromMergeCommand.Execute(vm.MergeItems[0]);
@@ -40,7 +41,7 @@ public class MergeTests
         await vm.MergeCommand.ExecuteAsync(null);
 
         Assert.Equal(vm.Strings.MergedSummary(2, 2), vm.MergeResult);
-        Assert.Equal(["B1", "C1"], PageTexts(output));
+        Assert.Equal(["C1", "B1"], PageTexts(output));
     });
 
     [Fact]

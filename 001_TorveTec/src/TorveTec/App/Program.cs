@@ -15,7 +15,7 @@ public static class Program
         App.Shell = new DesktopShellService();
         App.Printer = new CupsPrintService();
         App.Updates = new UpdateService(UpdateService.DetectHost(), Environment.GetEnvironmentVariable(FeedVariable));
-        App.StartupFile = args.FirstOrDefault(File.Exists);
+        App.StartupFile = args.Where(File.Exists).Select(Path.GetFullPath).FirstOrDefault();
         BuildAvaloniaApp().StartWithClassicDesktopLifetime(args);
     }
 

@@ -33,11 +33,13 @@ public sealed partial class MainViewModel
     private async Task AddDocumentsAsync()
     {
         if (_dialogs is null) return;
+        // A protected document waits for its password while the others are added; every problem is told.
+        var problems = new List<string>();
         foreach (var path in await _dialogs.PickPdfsAsync())
         {
-            // A protected document stops the adding until its password is given.
-            if (!await AddToMergeAsync(path, null)) break;
+            if (!await AddToMergeAsync(path, null)) problems.Add(MergeError!);
         }
+        if (problems.Count > 0) MergeError = string.Join(Environment.NewLine, problems);
     }
 
     [RelayCommand]
@@ -50,8 +52,11 @@ public sealed partial class MainViewModel
         {
             var info = await Task.Run(() => _reader.Inspect(path, password));
             MergeItems.Add(new MergeItem(path, info.PageCount, password, Strings.PagesCount(info.PageCount)));
-            MergePendingPath = null;
-            MergePassword = null;
+            if (path == MergePendingPath)
+            {
+                MergePendingPath = null;
+                MergePassword = null;
+            }
             MergeError = null;
             return true;
         }
@@ -67,7 +72,7 @@ public sealed partial class MainViewModel
         }
         catch (Exception ex) when (ex is not OperationCanceledException)
         {
-            MergeError = Strings.DamagedBody;
+            MergeError = $"{Path.GetFileName(path)}: {Strings.DamagedBody}";
         }
         return false;
     }

@@ -37,6 +37,8 @@ public sealed partial class MainViewModel : ObservableObject
     private PdfPreviewSession? _session;
     private CancellationTokenSource? _converting;
     private string? _resultPath;
+    private ConversionResult? _result;
+    private TimeSpan _resultElapsed;
     private bool _supportsLocalFileExport = true;
 
     public MainViewModel(ToolsViewModel tools, IUpdateService updateService, ConversionService conversion, PdfMergeService merge)
@@ -91,8 +93,6 @@ public sealed partial class MainViewModel : ObservableObject
     [ObservableProperty] private string remainingText = string.Empty;
     [ObservableProperty] private string resultName = string.Empty;
     [ObservableProperty] private string resultFolder = string.Empty;
-    [ObservableProperty] private string resultSummary = string.Empty;
-    [ObservableProperty] private string resultDetail = string.Empty;
     [ObservableProperty] private string? notice;
     [ObservableProperty] private bool isAboutOpen;
 
@@ -150,6 +150,12 @@ public sealed partial class MainViewModel : ObservableObject
     public string VersionLine => Strings.VersionLine(AboutViewModel.AppVersion, AboutViewModel.Build);
     public bool CanRevealResult => _shell.CanRevealInFolder;
 
+    // The result card's lines, in the language in force.
+    public string ResultSummary => _result is not { Document: var document } ? string.Empty
+        : Strings.PagesConverted(document.Pages.Count, Document?.PageCount ?? document.Pages.Count, Math.Round(_resultElapsed.TotalSeconds, 1).ToString(System.Globalization.CultureInfo.CurrentCulture));
+    public string ResultDetail => _result is not { Document: var document } ? string.Empty
+        : $"{Strings.TablesDetected}: {document.TableCount} · {Strings.PagesWithTables}: {_result.PagesWithTables} · {Strings.EmbeddedImages}: {document.ImageCount}";
+
     /// <summary>Takes the window's dialogs, shell, clipboard and printer, and hands them to the tools.</summary>
     public void Attach(TopLevelServices services)
     {
@@ -191,6 +197,8 @@ public sealed partial class MainViewModel : ObservableObject
         PendingPath = path;
         PasswordError = null;
         Notice = null;
+        // The open document goes first, so a password or damaged card is not drawn under it.
+        CloseDocument();
         Screen = MainScreen.Loading;
         try
         {
@@ -360,6 +368,7 @@ public sealed partial class MainViewModel : ObservableObject
         ProgressDetail = string.Empty;
         ProgressPercent = 0;
         ElapsedText = RemainingText = string.Empty;
+        Notice = null;
         Screen = MainScreen.Converting;
         var progress = new Progress<ConversionProgress>(p => Report(p, clock.Elapsed));
         try
@@ -437,11 +446,10 @@ public sealed partial class MainViewModel : ObservableObject
     private void ShowResult(ConversionResult result, SaveTarget? target, TimeSpan elapsed)
     {
         _resultPath = target is { LocalPath: null } ? null : result.OutputPath;
-        var document = result.Document;
         ResultName = target?.DisplayName ?? Path.GetFileName(result.OutputPath);
         ResultFolder = target is { LocalPath: null } ? Strings.MobileDestination : Path.GetDirectoryName(result.OutputPath) ?? string.Empty;
-        ResultSummary = Strings.PagesConverted(document.Pages.Count, Document?.PageCount ?? document.Pages.Count, Math.Round(elapsed.TotalSeconds, 1).ToString(System.Globalization.CultureInfo.CurrentCulture));
-        ResultDetail = $"{Strings.TablesDetected}: {document.TableCount} · {Strings.PagesWithTables}: {result.PagesWithTables} · {Strings.EmbeddedImages}: {document.ImageCount}";
+        _result = result;
+        _resultElapsed = elapsed;
         Screen = MainScreen.Result;
     }
 
