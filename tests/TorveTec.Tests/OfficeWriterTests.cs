@@ -1,9 +1,11 @@
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Validation;
 using TorveTec.Core.Models;
+using TorveTec.Core.Pdf;
 using TorveTec.Core.Services;
 using TorveTec.Core.Writers;
 using TorveTec.Tests.Support;
+using UglyToad.PdfPig.Core;
 using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace TorveTec.Tests;
@@ -78,15 +80,18 @@ public class OfficeWriterTests
     [InlineData(TableRules.Grid, true, true)]
     public void WordDrawsTheSourceRulesNoFurtherThanTheOptionAllows(TableRules option, bool horizontal, bool vertical)
     {
-        var document = new ExtractedDocument
+        // A grid of 5 rows of 4 cells, 110 pt wide, its header row filled; its rules run well past the text.
+        var pdf = TestPdf.Create(Path.Combine(_folder, "grid.pdf"), sheet =>
         {
-            SourceFileName = "grid.pdf",
-            Pages = [new ExtractedPage { Number = 1, Width = 595, Height = 842, Tables = [new ExtractedTable
-            {
-                Rows = [["A", "B"], ["1", "2"]], ColumnWidths = [100, 100], HasHeader = true, HeaderRows = 1,
-                Rules = TableRules.Grid, HeaderFillArgb = 0xFFDDEEFF,
-            }] }],
-        };
+            sheet.Page.SetTextAndFillColor(0x99, 0xCC, 0xFF);
+            sheet.Page.DrawRectangle(new PdfPoint(72, 722), 440, 20, 1, fill: true);
+            sheet.Page.ResetColor();
+            for (var r = 0; r <= 5; r++) sheet.Page.DrawLine(new PdfPoint(72, 742 - r * 20), new PdfPoint(512, 742 - r * 20));
+            for (var c = 0; c <= 4; c++) sheet.Page.DrawLine(new PdfPoint(72 + c * 110, 742), new PdfPoint(72 + c * 110, 642));
+            for (var r = 0; r < 5; r++)
+            for (var c = 0; c < 4; c++) sheet.Text(r == 0 ? $"Head {c}" : $"R{r} C{c}", 76 + c * 110, 114 + r * 20, bold: r == 0);
+        });
+        var document = new PdfDocumentReader().Extract(pdf, null, [], false, true);
         using var stream = new MemoryStream();
         new WordDocumentWriter().Write(document, stream, new WriteOptions { TableRules = option });
 
@@ -94,6 +99,9 @@ public class OfficeWriterTests
         var borders = word.MainDocumentPart!.Document!.Body!.Descendants<W.TableBorders>().Single();
         Assert.Equal(horizontal, borders.TopBorder!.Val!.Value == W.BorderValues.Single);
         Assert.Equal(vertical, borders.InsideVerticalBorder!.Val!.Value == W.BorderValues.Single);
-        Assert.Equal("DDEEFF", word.MainDocumentPart.Document.Body.Descendants<W.Shading>().First().Fill!.Value);
+        Assert.Equal("99CCFF", word.MainDocumentPart.Document.Body.Descendants<W.Shading>().First().Fill!.Value);
+        // The last column is as wide as the grid's last cell, not as its text.
+        var columns = word.MainDocumentPart.Document.Body.Descendants<W.GridColumn>().Select(column => int.Parse(column.Width!.Value!)).ToList();
+        Assert.InRange(columns[^1], columns[0] * 0.9, columns[0] * 1.1);
     }
 }

@@ -30,11 +30,18 @@ internal static class TableRuleDetector
             spans.Add(cellSpans);
         }
 
-        var widths = edges.Select((edge, i) => (i + 1 < edges.Count ? edges[i + 1] : right) - edge).ToList();
+        // A grid's rules may run on past the text to its right border: a flat shape within the
+        // table's rows that starts at its left edge shows how far the grid reaches.
+        var reach = shapes.Select(shape => shape.Polylines.SelectMany(p => p).ToList())
+            .Where(points => points.Count > 1 && points.All(point => point.Y >= top - Margin * 3 && point.Y <= bottom + Margin * 3)
+                && points.Max(point => point.Y) - points.Min(point => point.Y) <= 2 && Math.Abs(points.Min(point => point.X) - left) <= Margin * 3)
+            .Select(points => points.Max(point => point.X)).Append(right).Max();
+
+        var widths = edges.Select((edge, i) => (i + 1 < edges.Count ? edges[i + 1] : reach) - edge).ToList();
 
         // Straight two-point polylines are rules; a filled shape over the first row is a header fill.
         var near = shapes.Where(shape => shape.Polylines.SelectMany(p => p).All(point =>
-            point.X >= left - Margin * 3 && point.X <= right + Margin * 3 && point.Y >= top - Margin * 3 && point.Y <= bottom + Margin * 3)).ToList();
+            point.X >= left - Margin * 3 && point.X <= reach + Margin * 3 && point.Y >= top - Margin * 3 && point.Y <= bottom + Margin * 3)).ToList();
         var segments = near.Where(shape => shape.IsStroked).SelectMany(shape => shape.Polylines)
             .SelectMany(points => points.Zip(points.Skip(1))).ToList();
         var horizontal = segments.Count(s => Math.Abs(s.First.Y - s.Second.Y) <= 0.5 && Math.Abs(s.First.X - s.Second.X) > 1);
