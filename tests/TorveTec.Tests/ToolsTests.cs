@@ -7,6 +7,8 @@ using TorveTec.App.Views.Compare;
 using TorveTec.App.Views.Tools;
 using TorveTec.App.ViewModels;
 using TorveTec.App.ViewModels.Tools;
+using TorveTec.Core.Tools;
+using TorveTec.Core.Tools.Abstractions;
 using TorveTec.Tests.Support;
 using UglyToad.PdfPig;
 using UglyToad.PdfPig.Exceptions;
@@ -44,6 +46,8 @@ public class ToolsTests
         Assert.All(vm.Tools.Cards, card => Assert.True(card.IsEnabled));
         vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards.Single(card => card.Entry == ToolEntry.Pages));
         Assert.Equal(["ContentControl", "PageThumbnailGrid"], Shown());
+        // Pages opens ready to save.
+        Assert.True(pane.GetVisualDescendants().OfType<Button>().Single(button => Equals(button.Content, vm.Strings.SaveCopy)).IsEnabled);
         vm.Tools.BackToToolsCommand.Execute(null);
         vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards.Single(card => card.Entry == ToolEntry.Compare));
         Assert.Equal(["CompareSelectionView"], Shown());
@@ -174,5 +178,17 @@ public class ToolsTests
         Assert.Null(split.Error);
         Assert.Null(vm.Tools.Error);
         Assert.False(vm.Tools.HasResult);
+
+        // A split cancelled once its first part is written leaves none of its parts.
+        var parts = Path.Combine(_folder, "parts");
+        using var cancel = new CancellationTokenSource();
+        await Assert.ThrowsAnyAsync<OperationCanceledException>(() => new SplitTool().ExecuteAsync(
+            new SplitRequest { SourcePath = pdf, Mode = SplitMode.SinglePages, OutputDirectory = parts }, new CancelOnReport(cancel), cancel.Token));
+        Assert.Empty(Directory.GetFiles(parts));
     });
+
+    private sealed class CancelOnReport(CancellationTokenSource cancel) : IProgress<double>
+    {
+        public void Report(double value) => cancel.Cancel();
+    }
 }

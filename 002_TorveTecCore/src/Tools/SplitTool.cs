@@ -68,8 +68,6 @@ public sealed class SplitTool : PdfTool<SplitRequest>
 
             for (var i = 0; i < groups.Count; i++)
             {
-                cancellationToken.ThrowIfCancellationRequested();
-
                 // A single part has no numeric suffix. Otherwise parts are numbered from 1, for
                 // example doc_dividido_1.pdf and doc_dividido_2.pdf.
                 var name = groups.Count == 1 ? baseName + "_dividido.pdf" : $"{baseName}_dividido_{i + 1}.pdf";
@@ -78,6 +76,7 @@ public sealed class SplitTool : PdfTool<SplitRequest>
                 var part = destination + ".part";
                 try
                 {
+                    cancellationToken.ThrowIfCancellationRequested();
                     using (var document = new PdfDocument())
                     {
                         foreach (var page in groups[i])

@@ -239,7 +239,8 @@ public partial class PageThumbnailGrid : UserControl
             _held = null;
         }
 
-        var target = TileAt(e.Source);
+        // The pressed card keeps the pointer captured, so the card under the pointer is found by position.
+        var target = TileAt(this.InputHitTest(pt));
         if (target != _dropTarget)
         {
             ClearDropTarget();

@@ -192,6 +192,9 @@ public sealed partial class PageEditorPanel : ToolPanel
 
     public override void OnTilesChanged() => Refresh();
 
+    /// <summary>The page cards are built just before this, so the counts and Save are read again.</summary>
+    public override void OnOpened() => Refresh();
+
     /// <summary>The marked-pages label is localized, so it has to follow a language switch.</summary>
     public override void ApplyLanguage()
     {
