@@ -78,6 +78,14 @@ public class CompareTests
         var added = result.Rows.Single(row => row.Kind == ChangeKind.Added);
         result.SelectChangeCommand.Execute(added);
         Assert.Contains(result.SlotsB.SelectMany(slot => slot.Highlights), highlight => highlight.IsSelected && highlight.Kind == ChangeKind.Added);
+
+        // A new comparison in the same view opens at its first change, on page 2 of both documents.
+        var (next, again) = await Choose(null, TestPdf.Pages(Path.Combine(_folder, "three-a.pdf"), "One", "Two", "Three"),
+            TestPdf.Pages(Path.Combine(_folder, "three-b.pdf"), "One", "Changed", "Three"));
+        await again.CompareCommand.ExecuteAsync(null);
+        view.DataContext = next.Tools.Comparison;
+        await Ui.Until(() => view.GetVisualDescendants().OfType<TextBlock>().Count(text => text.Text == next.Strings.PageOf(2, 3)) == 2);
+        view.DataContext = result;
         window.Width = 700;
         Dispatcher.UIThread.RunJobs();
         Assert.True(result.IsNarrow);
@@ -116,6 +124,8 @@ public class CompareTests
         var (pdf, docx, md) = (Path.Combine(_folder, "r.pdf"), Path.Combine(_folder, "r.docx"), Path.Combine(_folder, "r.md"));
         var b = TestPdf.Protect(Contract("b.pdf", Revised), "user", owner: "owner");
         var (vm, selection) = await Choose(new FakeDialogs(pdf, docx, md), Contract("a.pdf", Original), b);
+        // Every option on: the cover's options line is long.
+        selection.IgnoreCase = selection.IgnorePunctuation = true;
         selection.SlotB.Password = "user";
         await selection.UnlockBCommand.ExecuteAsync(null);
         await selection.CompareCommand.ExecuteAsync(null);
@@ -131,6 +141,8 @@ public class CompareTests
             Assert.Equal(2, report.NumberOfPages);
             Assert.Contains(result.L.CompareChangesCount(result.Total).Split(' ')[1], report.GetPage(1).Text, StringComparison.OrdinalIgnoreCase);
             Assert.Equal(result.Total, report.GetPage(2).GetAnnotations().Count());
+            var cover = report.GetPage(1);
+            Assert.All(cover.Letters, letter => Assert.InRange(letter.EndBaseLine.X, 0, cover.Width));
         }
         using (var word = WordprocessingDocument.Open(docx, false))
         {

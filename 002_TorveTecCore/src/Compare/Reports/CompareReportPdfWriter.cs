@@ -448,12 +448,9 @@ public static class CompareReportPdfWriter
             _operators
                 .Append("BT ").Append(PdfObjects.FormatNumber(gray)).Append(" g /")
                 .Append(bold ? boldFont : regularFont).Append(' ').Append(PdfObjects.FormatNumber(size)).Append(" Tf ");
-            if (tracking)
-            {
-                // Character spacing applies only to this text object, because the graphics state
-                // is reset by the next BT.
-                _operators.Append("1.2 Tc ");
-            }
+            // Character spacing is text state that the next BT keeps, so every text sets its own:
+            // the tracked label's spacing would otherwise run on into untracked text.
+            _operators.Append(tracking ? "1.2 Tc " : "0 Tc ");
             _operators
                 .Append("1 0 0 1 ").Append(PdfObjects.FormatNumber(x)).Append(' ').Append(PdfObjects.FormatNumber(y))
                 .Append(" Tm ").Append(literal).Append(" Tj ET\n");
