@@ -6,6 +6,8 @@ using TorveTec.Core.Services;
 using TorveTec.Core.Writers;
 using TorveTec.Tests.Support;
 using UglyToad.PdfPig.Core;
+using UglyToad.PdfPig.Graphics.Operations.PathConstruction;
+using UglyToad.PdfPig.Graphics.Operations.PathPainting;
 using W = DocumentFormat.OpenXml.Wordprocessing;
 
 namespace TorveTec.Tests;
@@ -80,16 +82,24 @@ public class OfficeWriterTests
     [InlineData(TableRules.Grid, true, true)]
     public void WordDrawsTheSourceRulesNoFurtherThanTheOptionAllows(TableRules option, bool horizontal, bool vertical)
     {
-        // A grid of 5 rows of 4 cells, 110 pt wide, its header row filled; its rules run well past the text.
+        // A grid of 5 rows of 4 cells, 110 pt wide, its header row filled; its rules are one path with a
+        // subpath for each rule, and run well past the text, which sits 15 pt inside its cells.
         var pdf = TestPdf.Create(Path.Combine(_folder, "grid.pdf"), sheet =>
         {
             sheet.Page.SetTextAndFillColor(0x99, 0xCC, 0xFF);
             sheet.Page.DrawRectangle(new PdfPoint(72, 722), 440, 20, 1, fill: true);
             sheet.Page.ResetColor();
-            for (var r = 0; r <= 5; r++) sheet.Page.DrawLine(new PdfPoint(72, 742 - r * 20), new PdfPoint(512, 742 - r * 20));
-            for (var c = 0; c <= 4; c++) sheet.Page.DrawLine(new PdfPoint(72 + c * 110, 742), new PdfPoint(72 + c * 110, 642));
+            var path = sheet.Page.CurrentStream.Operations;
+            void Rule(double x1, double y1, double x2, double y2)
+            {
+                path.Add(new BeginNewSubpath(x1, y1));
+                path.Add(new AppendStraightLineSegment(x2, y2));
+            }
+            for (var r = 0; r <= 5; r++) Rule(72, 742 - r * 20, 512, 742 - r * 20);
+            for (var c = 0; c <= 4; c++) Rule(72 + c * 110, 742, 72 + c * 110, 642);
+            path.Add(StrokePath.Value);
             for (var r = 0; r < 5; r++)
-            for (var c = 0; c < 4; c++) sheet.Text(r == 0 ? $"Head {c}" : $"R{r} C{c}", 76 + c * 110, 114 + r * 20, bold: r == 0);
+            for (var c = 0; c < 4; c++) sheet.Text(r == 0 ? $"Head {c}" : $"R{r} C{c}", 87 + c * 110, 114 + r * 20, bold: r == 0);
         });
         var document = new PdfDocumentReader().Extract(pdf, null, [], false, true);
         using var stream = new MemoryStream();

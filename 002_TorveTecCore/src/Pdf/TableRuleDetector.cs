@@ -30,27 +30,32 @@ internal static class TableRuleDetector
             spans.Add(cellSpans);
         }
 
-        // A grid's rules may run on past the text to its right border: a flat shape within the
-        // table's rows that starts at its left edge shows how far the grid reaches.
-        var reach = shapes.Select(shape => shape.Polylines.SelectMany(p => p).ToList())
-            .Where(points => points.Count > 1 && points.All(point => point.Y >= top - Margin * 3 && point.Y <= bottom + Margin * 3)
-                && points.Max(point => point.Y) - points.Min(point => point.Y) <= 2 && Math.Abs(points.Min(point => point.X) - left) <= Margin * 3)
-            .Select(points => points.Max(point => point.X)).Append(right).Max();
+        // A grid's rules may run on past the text on either side. Each subpath is judged on its own:
+        // a flat one within the table's rows that runs from at or left of the text to at or past its
+        // right end shows how far the grid reaches, and the artwork within that reach belongs to it.
+        var inRows = shapes.SelectMany(shape => shape.Polylines.Select(points => (Shape: shape, Points: points)))
+            .Where(part => part.Points.Count > 1 && part.Points.All(point => point.Y >= top - Margin * 3 && point.Y <= bottom + Margin * 3))
+            .ToList();
+        var spanning = inRows.Select(part => part.Points)
+            .Where(points => points.Max(point => point.Y) - points.Min(point => point.Y) <= 2
+                && points.Min(point => point.X) <= left + Margin * 3 && points.Max(point => point.X) >= right).ToList();
+        var start = spanning.Select(points => points.Min(point => point.X)).Append(left).Min();
+        var reach = spanning.Select(points => points.Max(point => point.X)).Append(right).Max();
 
-        var widths = edges.Select((edge, i) => (i + 1 < edges.Count ? edges[i + 1] : reach) - edge).ToList();
+        // The last column's text sits as far inside its cell as the first column's does.
+        var widths = edges.Select((edge, i) => (i + 1 < edges.Count ? edges[i + 1] : reach + left - start) - edge).ToList();
 
         // Straight two-point polylines are rules; a filled shape over the first row is a header fill.
-        var near = shapes.Where(shape => shape.Polylines.SelectMany(p => p).All(point =>
-            point.X >= left - Margin * 3 && point.X <= reach + Margin * 3 && point.Y >= top - Margin * 3 && point.Y <= bottom + Margin * 3)).ToList();
-        var segments = near.Where(shape => shape.IsStroked).SelectMany(shape => shape.Polylines)
-            .SelectMany(points => points.Zip(points.Skip(1))).ToList();
+        var near = inRows.Where(part => part.Points.All(point => point.X >= start - Margin * 3 && point.X <= reach + Margin * 3)).ToList();
+        var segments = near.Where(part => part.Shape.IsStroked)
+            .SelectMany(part => part.Points.Zip(part.Points.Skip(1))).ToList();
         var horizontal = segments.Count(s => Math.Abs(s.First.Y - s.Second.Y) <= 0.5 && Math.Abs(s.First.X - s.Second.X) > 1);
         var vertical = segments.Count(s => Math.Abs(s.First.X - s.Second.X) <= 0.5 && Math.Abs(s.First.Y - s.Second.Y) > 1);
         // Thin filled rectangles are how many writers draw their rules.
-        foreach (var shape in near.Where(shape => shape.IsFilled && !shape.IsStroked))
+        foreach (var part in near.Where(part => part.Shape.IsFilled && !part.Shape.IsStroked))
         {
-            var xs = shape.Polylines.SelectMany(p => p).Select(p => p.X).ToList();
-            var ys = shape.Polylines.SelectMany(p => p).Select(p => p.Y).ToList();
+            var xs = part.Points.Select(p => p.X).ToList();
+            var ys = part.Points.Select(p => p.Y).ToList();
             var (w, h) = (xs.Max() - xs.Min(), ys.Max() - ys.Min());
             if (h <= 2 && w > 2) horizontal++;
             else if (w <= 2 && h > 2) vertical++;
@@ -58,15 +63,15 @@ internal static class TableRuleDetector
         var rules = vertical > 0 && horizontal > 0 ? TableRules.Grid : horizontal > 0 ? TableRules.Horizontal : TableRules.None;
 
         var secondTop = table.Lines.Count > 1 ? table.Lines[1].Top - table.Lines[1].FontSize : bottom;
-        var headerFill = near.Where(shape => shape.IsFilled && shape.FillArgb is { } argb && (argb & 0xFFFFFF) != 0xFFFFFF)
-            .Where(shape =>
+        var headerFill = near.Where(part => part.Shape.IsFilled && part.Shape.FillArgb is { } argb && (argb & 0xFFFFFF) != 0xFFFFFF)
+            .Where(part =>
             {
-                var ys = shape.Polylines.SelectMany(p => p).Select(p => p.Y).ToList();
-                var xs = shape.Polylines.SelectMany(p => p).Select(p => p.X).ToList();
+                var ys = part.Points.Select(p => p.Y).ToList();
+                var xs = part.Points.Select(p => p.X).ToList();
                 return ys.Min() <= first.Top && ys.Max() >= first.Top - first.FontSize * 0.5 && ys.Max() <= secondTop + Margin
                     && xs.Max() - xs.Min() > (right - left) * 0.5;
             })
-            .Select(shape => shape.FillArgb)
+            .Select(part => part.Shape.FillArgb)
             .FirstOrDefault();
 
         var hasHeader = headerFill is not null || (first.IsBold && !table.Lines.Skip(1).All(line => line.IsBold));
