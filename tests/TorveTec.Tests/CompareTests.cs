@@ -85,6 +85,24 @@ public class CompareTests
         await again.CompareCommand.ExecuteAsync(null);
         view.DataContext = next.Tools.Comparison;
         await Ui.Until(() => view.GetVisualDescendants().OfType<TextBlock>().Count(text => text.Text == next.Strings.PageOf(2, 3)) == 2);
+        // Scrolled by hand, then one more of other length, whose first change is a line added on B's
+        // page 3: A's new pages do not push B back from that page, while a scroll by hand moves both.
+        CompareDocumentView Side(string name) => view.GetVisualDescendants().OfType<CompareDocumentView>().Single(side => side.Name == name);
+        var (scrollA, scrollB) = (Side("ViewA").GetVisualDescendants().OfType<ScrollViewer>().First(), Side("ViewB").GetVisualDescendants().OfType<ScrollViewer>().First());
+        var offsetB = scrollB.Offset.Y;
+        scrollA.Offset = scrollA.Offset.WithY(scrollA.Offset.Y + 40);
+        Dispatcher.UIThread.RunJobs();
+        Assert.Equal(offsetB + 40, scrollB.Offset.Y, 1);
+        var pages = new[] { "One", "Two", "Three", "Four", "Five", "Six" };
+        var (sixth, third) = await Choose(null, TestPdf.Pages(Path.Combine(_folder, "six-a.pdf"), pages),
+            TestPdf.Create(Path.Combine(_folder, "six-b.pdf"), [.. pages.Select(text => (Action<Sheet>)(sheet => sheet.Lines(text == "Three" ? [text, "A line added here."] : [text])))]));
+        await third.CompareCommand.ExecuteAsync(null);
+        Assert.Equal(0, sixth.Tools.Comparison!.Selected!.Change.FirstPageA);
+        view.DataContext = sixth.Tools.Comparison;
+        var labelB = Side("ViewB").GetVisualDescendants().OfType<TextBlock>();
+        await Ui.Until(() => labelB.Any(text => text.Text == sixth.Strings.PageOf(3, 6)));
+        await Task.Delay(500);
+        Assert.Contains(labelB, text => text.Text == sixth.Strings.PageOf(3, 6));
         view.DataContext = result;
         window.Width = 700;
         Dispatcher.UIThread.RunJobs();
