@@ -39,11 +39,17 @@ public class MainScreenTests
     {
         var pdf = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "secret.pdf"), "Secret"), "s3cret");
         var vm = Ui.Main();
-        await vm.OpenFileAsync(TestPdf.Pages(Path.Combine(_folder, "open.pdf"), "Open"));
+        await vm.OpenFileAsync(TestPdf.Pages(Path.Combine(_folder, "open.pdf"), [.. Enumerable.Range(1, 300).Select(page => $"Open {page}")]));
 
-        // Opened while another document is open: the card shows, not the old document behind it.
+        // Opened while another document is open and converting: the conversion stops, leaving no file,
+        // and once it has ended the card still shows, not the old document or its result.
+        var converting = vm.ConvertCommand.ExecuteAsync(null);
+        Assert.Equal(MainScreen.Converting, vm.Screen);
         await vm.OpenFileAsync(pdf);
+        await converting;
         Assert.Equal(MainScreen.Password, vm.Screen);
+        Assert.Null(vm.Notice);
+        Assert.Equal(["open.pdf", "protected-secret.pdf", "secret.pdf"], Directory.GetFiles(_folder).Select(Path.GetFileName).Order());
         Assert.False(vm.HasDocument || vm.Tools.HasDocument);
         Assert.Contains("protected-secret.pdf", vm.PasswordPrompt);
 

@@ -21,27 +21,32 @@ public class MergeTests
         var a = TestPdf.Pages(Path.Combine(_folder, "a.pdf"), "A1", "A2");
         var b = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "b.pdf"), "B1"), "pw");
         var c = TestPdf.Pages(Path.Combine(_folder, "c.pdf"), "C1");
+        var d = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "d.pdf"), "D1"), "pw");
         var output = Path.Combine(_folder, "merged.pdf");
-        var vm = Ui.Main(new FakeDialogs(new[] { a, b, c }, output));
+        var vm = Ui.Main(new FakeDialogs(new[] { a, b, d, c }, output));
 
-        // The protected document in the middle of the pick waits for its password; the others are added.
+        // The protected documents of the pick wait for their passwords in turn; the others are added.
         await vm.AddDocumentsCommand.ExecuteAsync(null);
-        Assert.Equal(vm.Strings.FileNeedsPassword("protected-b.pdf"), vm.MergeError);
+        Assert.Equal(vm.Strings.FileNeedsPassword("protected-b.pdf") + Environment.NewLine + vm.Strings.FileNeedsPassword("protected-d.pdf"), vm.MergeError);
         Assert.Equal(["a.pdf", "c.pdf"], vm.MergeItems.Select(item => item.FileName));
         vm.MergePassword = "nope";
         await vm.UnlockMergeCommand.ExecuteAsync(null);
         Assert.Equal(vm.Strings.WrongPassword, vm.MergeError);
         vm.MergePassword = "pw";
         await vm.UnlockMergeCommand.ExecuteAsync(null);
-        Assert.Equal(["a.pdf", "c.pdf", "protected-b.pdf"], vm.MergeItems.Select(item => item.FileName));
+        Assert.Equal(vm.Strings.FileNeedsPassword("protected-d.pdf"), vm.MergeError);
+        vm.MergePassword = "pw";
+        await vm.UnlockMergeCommand.ExecuteAsync(null);
+        Assert.False(vm.MergeAsksPassword);
+        Assert.Equal(["a.pdf", "protected-b.pdf", "protected-d.pdf", "c.pdf"], vm.MergeItems.Select(item => item.FileName));
 
         vm.MoveUpCommand.Execute(vm.MergeItems[2]);
         vm.RemoveFromMergeCommand.Execute(vm.MergeItems[0]);
         vm.MoveDownCommand.Execute(vm.MergeItems[0]);
         await vm.MergeCommand.ExecuteAsync(null);
 
-        Assert.Equal(vm.Strings.MergedSummary(2, 2), vm.MergeResult);
-        Assert.Equal(["C1", "B1"], PageTexts(output));
+        Assert.Equal(vm.Strings.MergedSummary(3, 3), vm.MergeResult);
+        Assert.Equal(["B1", "D1", "C1"], PageTexts(output));
     });
 
     [Fact]

@@ -16,6 +16,8 @@ public sealed record MergeItem(string Path, int PageCount, string? Password, str
 public sealed partial class MainViewModel
 {
     private CancellationTokenSource? _merging;
+    // The protected files of a pick, each waiting in turn for its password, with the files picked after it.
+    private readonly List<(string Path, IReadOnlyList<string> Later)> _mergeWaiting = [];
 
     public ObservableCollection<MergeItem> MergeItems { get; } = [];
 
@@ -35,39 +37,45 @@ public sealed partial class MainViewModel
         if (_dialogs is null) return;
         // A protected document waits for its password while the others are added; every problem is told.
         var problems = new List<string>();
-        foreach (var path in await _dialogs.PickPdfsAsync())
+        var picked = await _dialogs.PickPdfsAsync();
+        for (var i = 0; i < picked.Count; i++)
         {
-            if (!await AddToMergeAsync(path, null)) problems.Add(MergeError!);
+            if (!await AddToMergeAsync(picked[i], null, [.. picked.Skip(i + 1)])) problems.Add(MergeError!);
         }
         if (problems.Count > 0) MergeError = string.Join(Environment.NewLine, problems);
     }
 
     [RelayCommand]
-    private Task UnlockMergeAsync() => MergePendingPath is null ? Task.CompletedTask : AddToMergeAsync(MergePendingPath, MergePassword);
+    private Task UnlockMergeAsync() => _mergeWaiting.Count == 0 ? Task.CompletedTask : AddToMergeAsync(_mergeWaiting[0].Path, MergePassword, _mergeWaiting[0].Later);
 
-    private async Task<bool> AddToMergeAsync(string path, string? password)
+    private async Task<bool> AddToMergeAsync(string path, string? password, IReadOnlyList<string> later)
     {
         MergeResult = null;
         try
         {
             var info = await Task.Run(() => _reader.Inspect(path, password));
-            MergeItems.Add(new MergeItem(path, info.PageCount, password, Strings.PagesCount(info.PageCount)));
+            // In pick order: before the first file picked after it that is on the list.
+            var next = MergeItems.FirstOrDefault(item => later.Contains(item.Path));
+            MergeItems.Insert(next is null ? MergeItems.Count : MergeItems.IndexOf(next), new MergeItem(path, info.PageCount, password, Strings.PagesCount(info.PageCount)));
+            MergeError = null;
             if (path == MergePendingPath)
             {
-                MergePendingPath = null;
+                // The next protected file of the pick asks for its password.
+                _mergeWaiting.RemoveAt(0);
+                MergePendingPath = _mergeWaiting.Count > 0 ? _mergeWaiting[0].Path : null;
                 MergePassword = null;
+                if (MergePendingPath is not null) MergeError = Strings.FileNeedsPassword(Path.GetFileName(MergePendingPath));
             }
-            MergeError = null;
             return true;
         }
         catch (PdfPasswordRequiredException)
         {
-            MergePendingPath = path;
+            if (!_mergeWaiting.Any(waiting => waiting.Path == path)) _mergeWaiting.Add((path, later));
+            MergePendingPath = _mergeWaiting[0].Path;
             MergeError = Strings.FileNeedsPassword(Path.GetFileName(path));
         }
         catch (PdfIncorrectPasswordException)
         {
-            MergePendingPath = path;
             MergeError = Strings.WrongPassword;
         }
         catch (Exception ex) when (ex is not OperationCanceledException)

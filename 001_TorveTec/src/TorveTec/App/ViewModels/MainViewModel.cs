@@ -197,6 +197,9 @@ public sealed partial class MainViewModel : ObservableObject
         PendingPath = path;
         PasswordError = null;
         Notice = null;
+        // A running conversion stops as Cancel stops it, and its end leaves this file's screen alone.
+        _converting?.Cancel();
+        _converting = null;
         // The open document goes first, so a password or damaged card is not drawn under it.
         CloseDocument();
         Screen = MainScreen.Loading;
@@ -362,7 +365,7 @@ public sealed partial class MainViewModel : ObservableObject
             output = target.LocalPath ?? Path.Combine(Path.GetTempPath(), name);
         }
 
-        _converting = new CancellationTokenSource();
+        var run = _converting = new CancellationTokenSource();
         var clock = Stopwatch.StartNew();
         ProgressTitle = Strings.ConvertingTo(choice.ShortName);
         ProgressDetail = string.Empty;
@@ -383,7 +386,8 @@ public sealed partial class MainViewModel : ObservableObject
                 IncludeImages = IncludeImages,
                 KeepTables = KeepTables,
                 ExcelSheets = ExcelSingleSheet ? ExcelSheets.Single : ExcelSheets.PerTable,
-            }, progress, _converting.Token);
+            }, progress, run.Token);
+            if (run != _converting) return;
 
             if (target is { LocalPath: null })
             {
@@ -399,11 +403,13 @@ public sealed partial class MainViewModel : ObservableObject
         }
         catch (OperationCanceledException)
         {
+            if (run != _converting) return;
             Notice = Strings.ConversionCanceled;
             Screen = MainScreen.Document;
         }
         catch (Exception ex)
         {
+            if (run != _converting) return;
             Notice = ex switch
             {
                 PdfOutputIsSourceException => Strings.OutputIsSourceBody,
@@ -415,8 +421,8 @@ public sealed partial class MainViewModel : ObservableObject
         }
         finally
         {
-            _converting.Dispose();
-            _converting = null;
+            run.Dispose();
+            if (run == _converting) _converting = null;
         }
     }
 
