@@ -110,8 +110,10 @@ public class OfficeWriterTests
         Assert.Equal(horizontal, borders.TopBorder!.Val!.Value == W.BorderValues.Single);
         Assert.Equal(vertical, borders.InsideVerticalBorder!.Val!.Value == W.BorderValues.Single);
         Assert.Equal("99CCFF", word.MainDocumentPart.Document.Body.Descendants<W.Shading>().First().Fill!.Value);
-        // The last column is as wide as the grid's last cell, not as its text.
+        // The last column is as wide as the grid's last cell, not as its text, and the table keeps
+        // within the A4 page's margins.
         var columns = word.MainDocumentPart.Document.Body.Descendants<W.GridColumn>().Select(column => int.Parse(column.Width!.Value!)).ToList();
         Assert.InRange(columns[^1], columns[0] * 0.9, columns[0] * 1.1);
+        Assert.InRange(columns.Sum(), 9000, (595 - 2 * 56.7) * 20);
     }
 }
