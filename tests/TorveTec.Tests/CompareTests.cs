@@ -1,4 +1,7 @@
+using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Headless;
+using Avalonia.Input;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using DocumentFormat.OpenXml.Packaging;
@@ -93,6 +96,11 @@ public class CompareTests
         scrollA.Offset = scrollA.Offset.WithY(scrollA.Offset.Y + 40);
         Dispatcher.UIThread.RunJobs();
         Assert.Equal(offsetB + 40, scrollB.Offset.Y, 1);
+        // Ctrl+wheel over a pane that scrolls zooms both one step and scrolls neither.
+        var (scale, offsets) = (next.Tools.Comparison!.Scale, (scrollA.Offset.Y, scrollB.Offset.Y));
+        window.MouseWheel(Side("ViewB").TranslatePoint(new Point(200, 300), window)!.Value, new Vector(0, 1), RawInputModifiers.Control);
+        Dispatcher.UIThread.RunJobs();
+        Assert.Equal((scale * 1.1, offsets), (next.Tools.Comparison.Scale, (scrollA.Offset.Y, scrollB.Offset.Y)));
         var pages = new[] { "One", "Two", "Three", "Four", "Five", "Six" };
         var (sixth, third) = await Choose(null, TestPdf.Pages(Path.Combine(_folder, "six-a.pdf"), pages),
             TestPdf.Create(Path.Combine(_folder, "six-b.pdf"), [.. pages.Select(text => (Action<Sheet>)(sheet => sheet.Lines(text == "Three" ? [text, "A line added here."] : [text])))]));

@@ -87,12 +87,16 @@ public class MainScreenTests
     [Fact]
     public void RemovingTheFileEmptiesTheScreenAndTheRecentListReopensIt() => Ui.Run(async () =>
     {
-        var pdf = TestPdf.Pages(Path.Combine(_folder, "again.pdf"), "Again");
+        var pdf = TestPdf.Pages(Path.Combine(_folder, "again.pdf"), [.. Enumerable.Range(1, 300).Select(page => $"Again {page}")]);
         var vm = Ui.Main();
         await vm.OpenFileAsync(pdf);
 
+        // Removed while converting: the conversion stops, leaving no file, and its end keeps the empty screen.
+        var converting = vm.ConvertCommand.ExecuteAsync(null);
         vm.RemoveFileCommand.Execute(null);
+        await converting;
         Assert.Equal(MainScreen.Empty, vm.Screen);
+        Assert.Equal(["again.pdf"], Directory.GetFiles(_folder).Select(Path.GetFileName));
         Assert.Empty(vm.Pages);
         Assert.False(vm.Tools.HasDocument);
 

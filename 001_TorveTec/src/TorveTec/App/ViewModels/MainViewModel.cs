@@ -197,9 +197,6 @@ public sealed partial class MainViewModel : ObservableObject
         PendingPath = path;
         PasswordError = null;
         Notice = null;
-        // A running conversion stops as Cancel stops it, and its end leaves this file's screen alone.
-        _converting?.Cancel();
-        _converting = null;
         // The open document goes first, so a password or damaged card is not drawn under it.
         CloseDocument();
         Screen = MainScreen.Loading;
@@ -290,6 +287,9 @@ public sealed partial class MainViewModel : ObservableObject
 
     private void CloseDocument()
     {
+        // A running conversion stops as Cancel stops it, and its end leaves the next screen alone.
+        _converting?.Cancel();
+        _converting = null;
         Tools.Clear();
         Pages.Clear();
         _session?.Dispose();
