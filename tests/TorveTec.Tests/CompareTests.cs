@@ -128,12 +128,14 @@ public class CompareTests
         var (vm, selection) = await Choose(null, a, b);
 
         Assert.True(selection.SlotB.NeedsPassword);
+        Assert.False(selection.CompareCommand.CanExecute(null));
         selection.SlotB.Password = "bad";
         await selection.UnlockBCommand.ExecuteAsync(null);
         Assert.Equal(vm.Strings.WrongPassword, selection.SlotB.Error);
         selection.SlotB.Password = "pw";
         await selection.UnlockBCommand.ExecuteAsync(null);
         Assert.True(selection.SlotB.IsLoaded);
+        Assert.True(selection.CompareCommand.CanExecute(null));
 
         selection.IgnoreCase = true;
         await selection.CompareCommand.ExecuteAsync(null);
@@ -186,6 +188,7 @@ public class CompareTests
         var all = new CompareOptions { IgnoreTypography = true, IgnoreCase = true, IgnorePunctuation = true };
         Assert.Equal(TextNormalizer.Word("“Rent”—due.", all), TextNormalizer.Word("\"rent\"-due", all));
         Assert.NotEqual(TextNormalizer.Word("Rent", new CompareOptions()), TextNormalizer.Word("rent", new CompareOptions()));
+        Assert.Equal(TextNormalizer.Word("due now", new CompareOptions()), TextNormalizer.Word("due\tnow", new CompareOptions()));
 
         ComparedLine Line(int page, string text, double top) =>
             new() { Page = page, Text = text, Box = new PdfRect(72, top, 100, 10), Words = [] };

@@ -135,6 +135,14 @@ public class ConversionTests
         Assert.True(document.Pages[0].FlowsInColumns);
         Assert.Equal(1, document.ImageCount);
         Assert.Equal(BlockKind.Heading, document.Pages[0].Blocks[0].Kind);
+
+        // A table that text follows ends there: a table opening the next page is another one.
+        var two = new PdfDocumentReader().Extract(TestPdf.Create(Path.Combine(_folder, "two.pdf"),
+            s => { Samples.Table(s, 1, 5, 100); s.Text("Text after the first table.", 72, 300); }, s => Samples.Table(s, 1, 5, 100)),
+            null, [], includeImages: false, keepTables: true);
+        Assert.Equal([1, 1], two.Pages.Select(page => page.Tables.Count));
+        // A list marker in digits of another script is no list number.
+        Assert.Single(ParagraphBuilder.Build([new LineInfo { Text = "١ Introduction", Left = 72, Right = 200, FontSize = 11 }], 11, 595));
     }
 
     private static int CountOf(string text, string part) => (text.Length - text.Replace(part, "").Length) / part.Length;

@@ -99,6 +99,7 @@ public class SettingsAndShellTests
         await vm.OpenUrlCommand.ExecuteAsync(AboutViewModel.SiteUrl);
 
         await Ui.Until(() => File.Exists(log) && File.ReadAllLines(log).Length == 3);
-        Assert.Equal([Path.Combine(_folder, "open.docx"), _folder, AboutViewModel.SiteUrl], File.ReadAllLines(log));
+        // Each opener runs on its own, so the lines come in any order.
+        Assert.Equal(new[] { Path.Combine(_folder, "open.docx"), _folder, AboutViewModel.SiteUrl }.Order(), File.ReadAllLines(log).Order());
     });
 }

@@ -1,4 +1,7 @@
+using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Input;
+using Avalonia.Interactivity;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using PdfSharp.Pdf.IO;
@@ -42,13 +45,41 @@ public class ToolsTests
         Assert.All(vm.Tools.Cards, card => Assert.Equal(card.Entry == ToolEntry.Compare, card.IsEnabled));
         Assert.Equal(["ToolCardsView"], Shown());
 
-        await vm.OpenFileAsync(TestPdf.Pages(Path.Combine(_folder, "doc.pdf"), "One"));
+        await vm.OpenFileAsync(TestPdf.Pages(Path.Combine(_folder, "doc.pdf"), "One", "Two"));
         Assert.All(vm.Tools.Cards, card => Assert.True(card.IsEnabled));
         vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards.Single(card => card.Entry == ToolEntry.Pages));
         Assert.Equal(["ContentControl", "PageThumbnailGrid"], Shown());
         // Pages opens ready to save.
         Assert.True(pane.GetVisualDescendants().OfType<Button>().Single(button => Equals(button.Content, vm.Strings.SaveCopy)).IsEnabled);
         vm.Tools.BackToToolsCommand.Execute(null);
+
+        // On Split's grid, which does not reorder, a touch held on a page toggles it within the
+        // selection as it was, and a touch that scrolls away toggles nothing.
+        vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards.Single(card => card.Entry == ToolEntry.Split));
+        Shown();
+        var tiles = vm.Tools.Tiles;
+        var pointer = new Pointer(Pointer.GetNextFreeId(), PointerType.Touch, true);
+        void Touch(PageTile tile, RoutedEvent kind, double down = 0)
+        {
+            var card = pane.GetVisualDescendants().OfType<Control>().First(control => control.DataContext == tile);
+            var at = card.TranslatePoint(new Point(20, 20 + down), window)!.Value;
+            var touch = new PointerPointProperties(kind == InputElement.PointerReleasedEvent ? RawInputModifiers.None : RawInputModifiers.LeftMouseButton, PointerUpdateKind.Other);
+            card.RaiseEvent(kind == InputElement.PointerPressedEvent ? new PointerPressedEventArgs(card, pointer, window, at, 0, touch, KeyModifiers.None, 1)
+                : kind == InputElement.PointerReleasedEvent ? new PointerReleasedEventArgs(card, pointer, window, at, 0, touch, KeyModifiers.None, MouseButton.Left)
+                : new PointerEventArgs(kind, card, pointer, window, at, 0, touch, KeyModifiers.None));
+        }
+        (tiles[0].IsSelected, tiles[1].IsSelected) = (true, false);
+        Touch(tiles[1], InputElement.PointerPressedEvent);
+        await Task.Delay(700);
+        Touch(tiles[1], InputElement.PointerReleasedEvent);
+        Assert.Equal([true, true], tiles.Select(tile => tile.IsSelected));
+        Touch(tiles[0], InputElement.PointerPressedEvent);
+        Touch(tiles[0], InputElement.PointerMovedEvent, down: 40);
+        await Task.Delay(700);
+        Touch(tiles[0], InputElement.PointerReleasedEvent, down: 40);
+        Assert.Equal([true, false], tiles.Select(tile => tile.IsSelected));
+        vm.Tools.BackToToolsCommand.Execute(null);
+
         vm.Tools.OpenToolCommand.Execute(vm.Tools.Cards.Single(card => card.Entry == ToolEntry.Compare));
         Assert.Equal(["CompareSelectionView"], Shown());
         window.Close();
@@ -73,7 +104,8 @@ public class ToolsTests
     public void PagesMovesAndTurnsTheSelectionAndSavesTheEditedCopy() => Ui.Run(async () =>
     {
         var output = Path.Combine(_folder, "edited.pdf");
-        var (vm, pages) = await Ui.OpenTool<PageEditorPanel>(ToolEntry.Pages, TestPdf.Pages(Path.Combine(_folder, "three.pdf"), "One", "Two", "Three"), new FakeDialogs(output));
+        var pdf = TestPdf.Protect(TestPdf.Pages(Path.Combine(_folder, "three.pdf"), "One", "Two", "Three"), "user", owner: "owner");
+        var (vm, pages) = await Ui.OpenTool<PageEditorPanel>(ToolEntry.Pages, pdf, new FakeDialogs(output), "user");
         var tiles = vm.Tools.Tiles;
 
         // A selection at the edge stays as it is.
@@ -88,9 +120,11 @@ public class ToolsTests
         pages.RotateRightCommand.Execute(null);
         await pages.RunCommand.ExecuteAsync(null);
 
-        using var document = PdfDocument.Open(output);
+        using var document = PdfDocument.Open(output, new ParsingOptions { Password = "user" });
         Assert.Equal(["Three", "One", "Two"], document.GetPages().Select(page => page.Text));
         Assert.Equal(90, document.GetPage(1).Rotation.Value);
+        // The open password of the copy holds no owner rights.
+        Assert.Throws<PdfReaderException>(() => PdfReader.Open(output, "user", PdfDocumentOpenMode.Modify));
     });
 
     [Fact]
@@ -131,6 +165,8 @@ public class ToolsTests
         Assert.Equal(["Mine"], Texts(output, "n3w-Secret!"));
         using var locked = PdfReader.Open(output, "n3w-Secret!", PdfDocumentOpenMode.Import);
         Assert.False(locked.SecuritySettings.PermitPrint);
+        // With no owner password given, the open password holds no owner rights.
+        Assert.Throws<PdfReaderException>(() => PdfReader.Open(output, "n3w-Secret!", PdfDocumentOpenMode.Modify));
     });
 
     [Fact]

@@ -162,8 +162,13 @@ public sealed class ComparePdfTool : PdfTool<CompareRequest>
     /// the stage is added here.
     /// </summary>
     private static IProgress<double>? Stage(IProgress<CompareProgress>? progress, CompareStage stage)
-        => progress is null ? null
-            : new Progress<double>(value => progress.Report(new CompareProgress(stage, value)));
+        => progress is null ? null : new StageProgress(progress, stage);
+
+    /// <summary>Hands each value straight on, so the stages reach the caller in the order reported.</summary>
+    private sealed class StageProgress(IProgress<CompareProgress> progress, CompareStage stage) : IProgress<double>
+    {
+        public void Report(double value) => progress.Report(new CompareProgress(stage, value));
+    }
 
     private static bool SamePath(string a, string b)
     {

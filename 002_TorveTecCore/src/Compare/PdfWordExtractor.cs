@@ -288,9 +288,14 @@ public static class PdfWordExtractor
             return FontKind.Mono;
         }
 
-        // These are substring tests, so for example "sans-serif" contains "serif" and is
-        // classified as Serif.
-        return Contains(fontName, "times", "serif", "georgia", "garamond", "roman", "cambria", "book", "minion")
+        // These are substring tests, so a sans hint is tested before the serif ones: "sans-serif"
+        // contains "serif", and a Book weight is no serif face ("Bookman" and "Book Antiqua" are).
+        if (Contains(fontName, "sans"))
+        {
+            return FontKind.Sans;
+        }
+
+        return Contains(fontName, "times", "serif", "georgia", "garamond", "roman", "cambria", "bookman", "antiqua", "minion")
             ? FontKind.Serif
             : FontKind.Sans;
     }

@@ -36,8 +36,7 @@ public static partial class TextNormalizer
 
         if (options.IgnoreWhitespace)
         {
-            // Only runs of two or more whitespace characters are replaced. A single tab or newline
-            // is left as it is.
+            // Every run of whitespace, a single tab or newline too, becomes one space.
             value = Spacing().Replace(value, " ").Trim();
         }
 
@@ -238,7 +237,7 @@ public static partial class TextNormalizer
     private static List<string> Split(string value) =>
         value.Split(' ', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries).ToList();
 
-    [GeneratedRegex(@"\s{2,}")]
+    [GeneratedRegex(@"\s+")]
     private static partial Regex Spacing();
 
     /// <summary>

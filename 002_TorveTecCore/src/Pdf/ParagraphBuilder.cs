@@ -173,7 +173,7 @@ internal static partial class ParagraphBuilder
             var match = ListMarkerPattern().Match(line.Text);
             if (match.Success)
             {
-                // The parse cannot fail, because the group matches only one or two digits.
+                // The parse cannot fail, because the group matches only one or two ASCII digits.
                 markers.Add((line, int.Parse(match.Groups[1].Value)));
             }
         }
@@ -307,7 +307,7 @@ internal static partial class ParagraphBuilder
     [GeneratedRegex(@"\p{L}.*?[ .]\d{1,3}\s*$")]
     private static partial Regex PageNumberEnding();
 
-    [GeneratedRegex(@"^\s*(\d{1,2})[.)]?\s+\p{L}")]
+    [GeneratedRegex(@"^\s*([0-9]{1,2})[.)]?\s+\p{L}")]
     private static partial Regex ListMarkerPattern();
 
     [GeneratedRegex(@"\s{2,}")]

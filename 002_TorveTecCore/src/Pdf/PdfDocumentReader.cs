@@ -188,10 +188,12 @@ public sealed class PdfDocumentReader
             // being the same table.
             var sameShape = head.ColumnCount == tail.ColumnCount && head.ColumnCount >= 2;
 
-            // Text above the grid means this is a new table, not a split one.
+            // Text above the grid means this is a new table, not a split one, and so does text
+            // below the grid it would continue.
             var noTextBefore = after.Blocks.All(block => block.Top >= head.Top);
+            var endsInGrid = before.Blocks.All(block => block.Top <= tail.Bottom);
 
-            if (!opensAtTop || !sameShape || !noTextBefore)
+            if (!opensAtTop || !sameShape || !noTextBefore || !endsInGrid)
             {
                 continue;
             }

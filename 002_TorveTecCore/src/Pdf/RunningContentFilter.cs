@@ -214,11 +214,11 @@ internal static partial class RunningContentFilter
         var counts = new Dictionary<string, RepeatedLogo>(StringComparer.Ordinal);
         foreach (PageContent page in pages)
         {
-            foreach (Models.ExtractedImage image in page.Images.Where(i => i.Top <= page.Height * HeaderBand))
+            // Images are counted per page, not per occurrence, so a logo repeated twice on one
+            // page counts once.
+            foreach (Models.ExtractedImage image in page.Images.Where(i => i.Top <= page.Height * HeaderBand).DistinctBy(i => Hash(i.Bytes)))
             {
                 string hash = Hash(image.Bytes);
-                // Images are counted per occurrence, not per page, so a logo repeated twice on one
-                // page counts twice.
                 counts[hash] = counts.TryGetValue(hash, out RepeatedLogo? existing)
                     ? existing with { Count = existing.Count + 1 } : new RepeatedLogo(hash, image, 1);
             }

@@ -43,9 +43,9 @@ public sealed class EncryptTool : PdfTool<EncryptRequest>
 
             PdfSecuritySettings settings = document.SecuritySettings;
             settings.UserPassword = request.UserPassword;
-            // If no owner password is given, the open password is reused, so whoever can open the
-            // file also holds owner rights.
-            settings.OwnerPassword = string.IsNullOrEmpty(request.OwnerPassword) ? request.UserPassword : request.OwnerPassword;
+            // If no owner password is given, nobody is handed owner rights: a random one is set, so
+            // the permissions below hold for whoever opens the file.
+            settings.OwnerPassword = string.IsNullOrEmpty(request.OwnerPassword) ? PdfObjects.RandomPassword() : request.OwnerPassword;
             settings.PermitPrint = request.AllowPrinting;
             // Full-quality printing follows the same flag as basic printing, so the two can never
             // differ.

@@ -29,7 +29,7 @@ internal static class Samples
 
     private static void Footer(Sheet sheet, int page) => sheet.Text($"Page {page} of 4", 280, 800, 9);
 
-    private static void Table(Sheet sheet, int from, int rows, double top)
+    internal static void Table(Sheet sheet, int from, int rows, double top)
     {
         sheet.Text("Item", 72, top, 11, true).Text("Quantity", 250, top, 11, true).Text("Price", 420, top, 11, true);
         for (var i = 0; i < rows; i++)

@@ -50,6 +50,7 @@ public partial class PageThumbnailGrid : UserControl
     private PageTile? _dragging;
     private PageTile? _dropTarget;
     private PageTile? _held;
+    private List<PageTile> _selectedBeforeHold = [];
     private Point _pressedAt;
     private bool _isDragging;
 
@@ -176,12 +177,14 @@ public partial class PageThumbnailGrid : UserControl
 
         _pressedAt = e.GetPosition(this);
         _isDragging = false;
-        // With reordering off, _dragging stays null and OnTileMoved ignores every move.
+        // With reordering off, _dragging stays null and OnTileMoved only ends a hold.
         _dragging = AllowReorder ? tile : null;
 
         if (e.Pointer.Type == PointerType.Touch)
         {
             _held = tile;
+            // A hold toggles the tile within the selection as it was before this press selected.
+            _selectedBeforeHold = [.. model.Tiles.Where(other => other.IsSelected)];
             _hold.Stop();
             _hold.Start();
         }
@@ -212,16 +215,17 @@ public partial class PageThumbnailGrid : UserControl
     private void Held()
     {
         _hold.Stop();
-        if (_held is not { } tile || _isDragging) return;
+        if (_held is not { } tile || _isDragging || Model is not { } model) return;
 
-        tile.IsSelected = !tile.IsSelected;
+        foreach (var other in model.Tiles)
+            other.IsSelected = _selectedBeforeHold.Contains(other) != ReferenceEquals(other, tile);
         _held = null;
         Model?.Active?.OnTilesChanged();
     }
 
     private void OnTileMoved(object? sender, PointerEventArgs e)
     {
-        if (_dragging is null || e.GetCurrentPoint(this).Properties.IsLeftButtonPressed is not true)
+        if (e.GetCurrentPoint(this).Properties.IsLeftButtonPressed is not true)
             return;
 
         var pt = e.GetPosition(this);
@@ -238,6 +242,9 @@ public partial class PageThumbnailGrid : UserControl
             _hold.Stop();
             _held = null;
         }
+
+        // A move that is no reorder, such as a touch scroll, only ends the hold.
+        if (_dragging is null) return;
 
         // The pressed card keeps the pointer captured, so the card under the pointer is found by position.
         var target = TileAt(this.InputHitTest(pt));

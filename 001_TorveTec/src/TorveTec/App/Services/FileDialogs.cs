@@ -201,13 +201,12 @@ public sealed class StorageDialogs : IFileDialogs
     /// </summary>
     /// <remarks>
     /// Called where the picked file has no readable local path. The destination name uses the
-    /// file's own name, and the copy overwrites a stale entry from an earlier pick.
+    /// file's own name, in a folder of its own, so two picked files with one name stay apart.
     /// </remarks>
     private static async Task<string> CopyToCacheAsync(IStorageFile file)
     {
-        // Every copy goes to one fixed folder under the temp path. CreateDirectory does nothing
-        // when the folder already exists.
-        string cacheDir = Path.Combine(Path.GetTempPath(), "TorveTec");
+        // Every copy goes to a new folder of its own under one fixed folder of the temp path.
+        string cacheDir = Path.Combine(Path.GetTempPath(), "TorveTec", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(cacheDir);
 
         // A blank picker name falls back to a fixed name, so the destination is never the folder
@@ -216,8 +215,7 @@ public sealed class StorageDialogs : IFileDialogs
         string destination = Path.Combine(cacheDir, name);
 
         await using Stream source = await file.OpenReadAsync();
-        // FileMode.Create truncates an earlier copy with the same name. FileShare.None stops
-        // anyone from reading the file while it is half written.
+        // FileShare.None stops anyone from reading the file while it is half written.
         await using FileStream target = new(destination, FileMode.Create, FileAccess.Write, FileShare.None);
         await source.CopyToAsync(target);
 

@@ -51,6 +51,7 @@ public sealed partial class UpdatesViewModel : ObservableObject
     private bool checkOnStart;
 
     private UpdatePackage? _package;
+    private UpdateFeed? _feed;
 
     [ObservableProperty]
     private LocalizedStrings strings = Loc.Instance.Strings;
@@ -245,6 +246,7 @@ public sealed partial class UpdatesViewModel : ObservableObject
 
         // Stays null when no package fits this build, which makes Download do nothing.
         _package = package;
+        _feed = feed;
         _detailsUrl = feed.DetailsUrl;
     }
 
@@ -339,7 +341,7 @@ public sealed partial class UpdatesViewModel : ObservableObject
         IsDownloading = true;
         Progress = 0;
         ProgressLine = string.Empty;
-        _download = new CancellationTokenSource();
+        var download = _download = new CancellationTokenSource();
 
         try
         {
@@ -355,7 +357,7 @@ public sealed partial class UpdatesViewModel : ObservableObject
             });
 
             var path = await _service
-                .DownloadAsync(package, progress, _download.Token)
+                .DownloadAsync(package, progress, download.Token)
                 .ConfigureAwait(true);
 
             // A null here means the file failed its hash check, and the
@@ -373,14 +375,15 @@ public sealed partial class UpdatesViewModel : ObservableObject
         }
         catch (OperationCanceledException)
         {
-            // A cancelled download sets no error, so it does not read as a failure.
-            IsDownloading = false;
+            // A cancelled download sets no error, so it does not read as a failure. A newer
+            // download started meanwhile keeps its flag.
+            if (_download == download) IsDownloading = false;
         }
         finally
         {
-            _download?.Dispose();
-            // Cleared so a later Cancel finds nothing to cancel.
-            _download = null;
+            download.Dispose();
+            // Cleared so a later Cancel finds nothing to cancel, unless a newer download holds it.
+            if (_download == download) _download = null;
         }
     }
 
@@ -426,7 +429,8 @@ public sealed partial class UpdatesViewModel : ObservableObject
     public void ApplyLanguage()
     {
         Strings = Loc.Instance.Strings;
-        // Rebuilds every text from the new strings.
+        // Rebuilds every text from the new strings, the offered version's lines first.
+        if (_feed is { } feed) Fill(feed, _package);
         Refresh();
     }
 }

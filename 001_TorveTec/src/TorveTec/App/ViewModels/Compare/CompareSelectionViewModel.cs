@@ -134,7 +134,7 @@ public sealed partial class CompareSelectionViewModel : ObservableObject
         FlagNumbers = true;
     }
 
-    [RelayCommand] private Task CompareAsync() => _owner.RunComparisonAsync(this);
+    [RelayCommand(CanExecute = nameof(CanCompare))] private Task CompareAsync() => _owner.RunComparisonAsync(this);
 
     /// <summary>
     /// The path of a document whose password was refused or not yet given, kept per slot so
@@ -193,9 +193,6 @@ public sealed partial class CompareSelectionViewModel : ObservableObject
                 slot.Error = L.NoTextTitle;
             }
 
-            // The size warning is rebuilt only after a successful load, once both sides may be
-            // known.
-            CheckSize();
             Revalidate();
             return true;
         }
@@ -250,6 +247,8 @@ public sealed partial class CompareSelectionViewModel : ObservableObject
 
     public void Revalidate()
     {
+        // The size warning follows the slots too, so it goes once one of them is emptied.
+        CheckSize();
         OnPropertyChanged(nameof(CanCompare));
         CompareCommand.NotifyCanExecuteChanged();
     }

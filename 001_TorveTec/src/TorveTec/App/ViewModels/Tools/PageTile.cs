@@ -27,7 +27,7 @@ public sealed partial class PageTile : ObservableObject
         Rescale();
     }
 
-    /// <summary>Zero-based page of the source document.</summary>
+    /// <summary>1-based page of the source document.</summary>
     public int SourcePage { get; }
 
     /// <summary>Source page size in points.</summary>
@@ -60,7 +60,7 @@ public sealed partial class PageTile : ObservableObject
     [ObservableProperty]
     private bool isMarkedForDeletion;
 
-    /// <summary>Where the tile currently sits in its grid, zero-based.</summary>
+    /// <summary>Where the tile currently sits in its grid, 1-based.</summary>
     [ObservableProperty]
     private int position;
 
