@@ -70,9 +70,8 @@ public class ToolsTests
         }
         (tiles[0].IsSelected, tiles[1].IsSelected) = (true, false);
         Touch(tiles[1], InputElement.PointerPressedEvent);
-        await Task.Delay(700);
+        await Ui.Until(() => tiles.All(tile => tile.IsSelected));
         Touch(tiles[1], InputElement.PointerReleasedEvent);
-        Assert.Equal([true, true], tiles.Select(tile => tile.IsSelected));
         Touch(tiles[0], InputElement.PointerPressedEvent);
         Touch(tiles[0], InputElement.PointerMovedEvent, down: 40);
         await Task.Delay(700);
