@@ -4,7 +4,7 @@ using TorveTec.Core.Compare.Models;
 namespace TorveTec.Core.Compare;
 
 /// <summary>
-/// Tags the repeated top/bottom band of a compared document (design §9.2, requirement 23).
+/// Tags the repeated top/bottom band of a compared document.
 /// The rule is purely positional and identical for both sides, so a header is excluded from
 /// both documents or from neither; it never compares a line across sides, which is why the
 /// detector needs no knowledge of which side a line came from. A line joins only when its

@@ -15,12 +15,12 @@ namespace TorveTec.Core.Compare;
 /// Reads the words a PDF renders, in reading order, grouped into the lines the comparator aligns.
 ///
 /// PdfPig hands back glyphs and the page does not guarantee they are drawn left to right or top
-/// to bottom, so glyph order is never trusted (design §9.2). Columns are ordered as a whole
+/// to bottom, so glyph order is never trusted. Columns are ordered as a whole
 /// column at a time — the page's width never widens into a second "line" on a two-column
 /// document.
 ///
 /// Text that has no letter geometry is refused rather than compared: a scan with no OCR is a
-/// refusal, not an empty document that would register as a wall of insertions (requirement 25).
+/// refusal, not an empty document that would register as a wall of insertions.
 /// </summary>
 public static class PdfWordExtractor
 {
@@ -192,7 +192,7 @@ public static class PdfWordExtractor
 
     /// <summary>
     /// Every non-running-content line's words in reading order, with a word hyphenated across
-    /// a line break rejoined into the single word it was printed as (design §9.2). Both sides
+    /// a line break rejoined into the single word it was printed as. Both sides
     /// of a hyphenation are tagged so the break location can still be shown and pointed at.
     /// </summary>
     private static List<ComparedWord> Flatten(IReadOnlyList<ComparedPage> pages, CompareOptions options)
@@ -270,7 +270,7 @@ public static class PdfWordExtractor
 
     /// <summary>
     /// A PDF word box has its origin at the bottom-left corner; the renderer and the location
-    /// anchors work top-left (design §4.2).
+    /// anchors work top-left.
     /// </summary>
     private static PdfRect Convert(PdfRectangle box, double pageHeight) =>
         new(box.Left, pageHeight - box.Top, Math.Max(box.Width, 0.1), Math.Max(box.Height, 0.1));

@@ -5,11 +5,10 @@ using TorveTec.Core.Compare.Models;
 namespace TorveTec.Core.Compare;
 
 /// <summary>
-/// The single rule set that decides what counts as the same text (design §9.2).
+/// The single rule set that decides what counts as the same text.
 ///
 /// The comparison key is what the words are compared by; the displayed text is never changed,
-/// so ignoring punctuation never makes a report quote something a person did not write
-/// (requirement 11).
+/// so ignoring punctuation never makes a report quote something a person did not write.
 ///
 /// Every rule below is a function of the word's own characters and of the options alone, so
 /// both documents are normalised in exactly the same way.
@@ -24,7 +23,7 @@ public static partial class TextNormalizer
         }
 
         // Normalise to NFC before anything reads the letters, so a precomposed "é" and "e"
-        // followed by a combining acute compare as the same word (requirement 11).
+        // followed by a combining acute compare as the same word.
         var value = text.Normalize(NormalizationForm.FormC);
 
         // Typography runs before the whitespace and punctuation steps, so the spaces and dashes it
@@ -144,7 +143,7 @@ public static partial class TextNormalizer
     /// <summary>
     /// Punctuation is dropped rather than replaced, so "Q1 2026," and "Q1 2026" meet, while a
     /// separator <em>inside</em> a number or date group is kept — "1,234" must not become
-    /// "1234" merely because this policy is on (design §9.2).
+    /// "1234" merely because this policy is on.
     /// </summary>
     private static string StripPunctuation(string value)
     {
@@ -180,15 +179,15 @@ public static partial class TextNormalizer
         char.GetUnicodeCategory(c) is System.Globalization.UnicodeCategory.CurrencySymbol;
 
     /// <summary>
-    /// Whether the text contains a number or a date at all (design §9.2). Requirement 11 makes
-    /// those word-level: changed wording around an unchanged figure is not a numbers or dates
+    /// Whether the text contains a number or a date at all. Numbers and dates are judged
+    /// word by word: changed wording around an unchanged figure is not a numbers or dates
     /// difference. Text with no digit in it is <i>never</i> one.
     /// </summary>
     public static bool HasNumberOrDate(string text) =>
         !string.IsNullOrEmpty(text) && NumberOrDate().IsMatch(text);
 
     /// <summary>
-    /// How close two lines are by the words they share, from 0.0 to 1.0 (design §9.2). Used
+    /// How close two lines are by the words they share, from 0.0 to 1.0. Used
     /// only to decide whether an unmatched line pair is one edited line or one removed plus
     /// one inserted.
     /// </summary>
