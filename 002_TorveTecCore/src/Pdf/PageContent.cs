@@ -4,7 +4,7 @@ using TorveTec.Core.Models;
 
 namespace TorveTec.Core.Pdf;
 
-/// <summary>Conte&uacute;do extra&iacute;do de uma p&aacute;gina, ainda n&atilde;o preparado para comparar.</summary>
+/// <summary>Conteúdo extraído de uma página, ainda não preparado para comparar.</summary>
 internal sealed class PageContent
 {
     /// <summary>
@@ -18,7 +18,7 @@ internal sealed class PageContent
 
     public List<LineInfo> Lines { get; init; } = [];
 
-    /// <summary>Linhas que pertenciam a cabeçalho/rodapé/marca d&apos;&aacute;gua e sa&iacute;ram do corpo.</summary>
+    /// <summary>Linhas que pertenciam a cabeçalho/rodapé/marca d'água e saíram do corpo.</summary>
     public List<LineInfo> Removed { get; } = [];
 
     public List<Models.ExtractedImage> Images { get; init; } = [];

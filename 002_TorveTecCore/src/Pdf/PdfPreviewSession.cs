@@ -13,11 +13,11 @@ using UglyToad.PdfPig.DocumentLayoutAnalysis.WordExtractor;
 namespace TorveTec.Core.Pdf;
 
 /// <summary>
-/// Documento aberto para pr&eacute;-visualiza&ccedil;&atilde;o: guarda o objeto do PDFPig, que mantém o
+/// Documento aberto para pré-visualização: guarda o objeto do PDFPig, que mantém o
 /// arquivo aberto até o <see cref="Dispose"/>.
 /// </summary>
 /// <remarks>
-/// Os dois PDFs (&ldquo;Vigente&rdquo; e &ldquo;Proposta&rdquo;) podem chamar
+/// Os dois PDFs (“Vigente” e “Proposta”) podem chamar
 /// <see cref="PdfDocumentReader.ReadPreviewOf(Page)"/> em páginas diferentes ao mesmo tempo, e o
 /// PDFPig não é thread-safe: sem um lock, os dois pediriam fontes ao mesmo PdfDocument em paralelo e as
 /// entidades do PDF sairiam distorcidas.
@@ -53,19 +53,19 @@ public sealed class PdfPreviewSession : IDisposable
         PageSizes = pageSizes;
     }
 
-    /// <summary>N&uacute;mero de p&aacute;ginas do documento.</summary>
+    /// <summary>Número de páginas do documento.</summary>
     public int PageCount { get; }
 
     /// <summary>
-    /// Dimens&otilde;es de cada p&aacute;gina, na ordem, para que o visualizador monte o espa&ccedil;o da
-    /// rolagem antes de ler o conte&uacute;do (que &eacute; s&oacute; o das p&aacute;ginas vis&iacute;veis).
+    /// Dimensões de cada página, na ordem, para que o visualizador monte o espaço da
+    /// rolagem antes de ler o conteúdo (que é só o das páginas visíveis).
     /// </summary>
     public IReadOnlyList<PageSize> PageSizes { get; }
 
     /// <summary>
-    /// L&ecirc; o conte&uacute;do da p&aacute;gina <paramref name="pageNumber"/> (1-based): texto,
-    /// imagens, tra&ccedil;ados e dimens&otilde;es. Se o &iacute;ndice for inv&aacute;lido, devolve a
-    /// p&aacute;gina vazia.
+    /// Lê o conteúdo da página <paramref name="pageNumber"/> (1-based): texto,
+    /// imagens, traçados e dimensões. Se o índice for inválido, devolve a
+    /// página vazia.
     /// </summary>
     public PagePreview Read(int pageNumber)
     {

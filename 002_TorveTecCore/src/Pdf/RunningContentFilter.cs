@@ -9,34 +9,34 @@ using TorveTec.Core.Models;
 namespace TorveTec.Core.Pdf;
 
 /// <summary>
-/// Separa o conte&uacute;do que se repete em todas as p&aacute;ginas (cabe&ccedil;alho, rodap&eacute;,
-/// n&uacute;mero de p&aacute;gina e logo) do conte&uacute;do do texto, antes de comparar os PDFs.
+/// Separa o conteúdo que se repete em todas as páginas (cabeçalho, rodapé,
+/// número de página e logo) do conteúdo do texto, antes de comparar os PDFs.
 /// </summary>
 /// <remarks>
-/// Remover o que &eacute; repetido evita ru&iacute;do na compara&ccedil;&atilde;o: o n&uacute;mero da
-/// p&aacute;gina, o t&iacute;tulo da empresa do cabe&ccedil;alho e a data do rodap&eacute; mudar&atilde;o
-/// de p&aacute;gina para p&aacute;gina (ou de arquivo para arquivo) e produziriam diferen&ccedil;as
+/// Remover o que é repetido evita ruído na comparação: o número da
+/// página, o título da empresa do cabeçalho e a data do rodapé mudarão
+/// de página para página (ou de arquivo para arquivo) e produziriam diferenças
 /// falsas em todo o documento.
 /// </remarks>
 internal static partial class RunningContentFilter
 {
-    /// <summary>Faixa superior do texto onde o cabe&ccedil;alho costuma aparecer.</summary>
+    /// <summary>Faixa superior do texto onde o cabeçalho costuma aparecer.</summary>
     private const double HeaderBand = 0.10;
 
-    /// <summary>Faixa inferior do texto onde o rodap&eacute; costuma aparecer.</summary>
+    /// <summary>Faixa inferior do texto onde o rodapé costuma aparecer.</summary>
     private const double FooterBand = 0.90;
 
     /// <summary>
-    /// Tira os trechos repetidos das p&aacute;ginas e devolve o que foi reconhecido: os textos e a
-    /// logo, para que a p&aacute;gina os repita no DOCX.
+    /// Tira os trechos repetidos das páginas e devolve o que foi reconhecido: os textos e a
+    /// logo, para que a página os repita no DOCX.
     /// </summary>
     /// <remarks>
-    /// Um texto conta como repetido quando aparece em pelo menos 30% das p&aacute;ginas
-    /// (m&iacute;nimo de 2), dentro da faixa do topo ou do fundo; os n&uacute;meros de p&aacute;gina
-    /// nessas faixas tamb&eacute;m saem. O texto inclinado (marca d&apos;&aacute;gua) que aparece em pelo
-    /// menos 60% das p&aacute;ginas sai em qualquer posi&ccedil;&atilde;o. S&oacute; o texto mais repetido
-    /// de cada lado &eacute; guardado como cabe&ccedil;alho ou rodap&eacute;. A logo precisa estar em pelo
-    /// menos 60% das p&aacute;ginas, na faixa do topo, com os mesmos bytes.
+    /// Um texto conta como repetido quando aparece em pelo menos 30% das páginas
+    /// (mínimo de 2), dentro da faixa do topo ou do fundo; os números de página
+    /// nessas faixas também saem. O texto inclinado (marca d'água) que aparece em pelo
+    /// menos 60% das páginas sai em qualquer posição. Só o texto mais repetido
+    /// de cada lado é guardado como cabeçalho ou rodapé. A logo precisa estar em pelo
+    /// menos 60% das páginas, na faixa do topo, com os mesmos bytes.
     /// </remarks>
     public static DocumentFurniture Apply(List<PageContent> pages)
     {
@@ -159,7 +159,7 @@ internal static partial class RunningContentFilter
             .Select(pair => pair.Key)
             .FirstOrDefault();
 
-    /// <summary>Conta os textos inclinados (marca d'&aacute;gua) e devolve os que se repetem o bastante.</summary>
+    /// <summary>Conta os textos inclinados (marca d'água) e devolve os que se repetem o bastante.</summary>
     private static HashSet<string> Watermarks(List<PageContent> pages, int minimum)
     {
         var counts = new Dictionary<string, int>(StringComparer.Ordinal);
@@ -184,8 +184,8 @@ internal static partial class RunningContentFilter
     }
 
     /// <summary>
-    /// Recupera, na forma original, o trecho que foi removido de alguma p&aacute;gina (sem o
-    /// espa&ccedil;amento normalizado).
+    /// Recupera, na forma original, o trecho que foi removido de alguma página (sem o
+    /// espaçamento normalizado).
     /// </summary>
     private static string? Restore(List<PageContent> pages, string? normalized, bool top)
     {
@@ -208,7 +208,7 @@ internal static partial class RunningContentFilter
         return normalized;
     }
 
-    /// <summary>Encontra a imagem que mais se repete no topo das p&aacute;ginas.</summary>
+    /// <summary>Encontra a imagem que mais se repete no topo das páginas.</summary>
     private static RepeatedLogo? RepeatedImage(List<PageContent> pages, int minimum)
     {
         var counts = new Dictionary<string, RepeatedLogo>(StringComparer.Ordinal);
@@ -227,14 +227,14 @@ internal static partial class RunningContentFilter
         return counts.Values.Where(logo => logo.Count >= minimum).OrderByDescending(logo => logo.Count).FirstOrDefault();
     }
 
-    /// <summary>Resume o trecho em um padr&atilde;o comparável (d&iacute;gitos e espa&ccedil;os).</summary>
+    /// <summary>Resume o trecho em um padrão comparável (dígitos e espaços).</summary>
     private static string Normalize(string text) =>
         Digits().Replace(CollapseSpaces().Replace(text.Trim(), " "), "#");
 
     /// <summary>SHA-256 em hexadecimal, para decidir se as imagens são as mesmas.</summary>
     private static string Hash(byte[] bytes) => Convert.ToHexString(SHA256.HashData(bytes));
 
-    /// <summary>Um número de página: &ldquo;12&rdquo;, &ldquo;Página 12&rdquo;, &ldquo;Page 3 of 10&rdquo; ou &ldquo;12/30&rdquo;.</summary>
+    /// <summary>Um número de página: “12”, “Página 12”, “Page 3 of 10” ou “12/30”.</summary>
     [GeneratedRegex(@"^(?:p(?:[áa]g(?:ina)?|age)?\.?\s*)?\d{1,4}(?:\s*(?:/|de|of)\s*\d{1,4})?$",
         RegexOptions.IgnoreCase)]
     private static partial Regex PageNumber();
