@@ -340,7 +340,7 @@ public static class DiffEngine
         var anchorWords = inserted.Count > 0 ? inserted : removed;
         var anchorDoc = inserted.Count > 0 ? b : a;
 
-        var change = new ChangeItem
+        return new ChangeItem
         {
             Kind = kind,
             TextA = before,
@@ -353,8 +353,6 @@ public static class DiffEngine
             AnchorA = removed.Count > 0 ? removed[0].Index : -1,
             AnchorB = inserted.Count > 0 ? inserted[0].Index : -1,
         };
-
-        return change;
     }
 
     private static string Context(ComparedDocument document, int index, int words, bool before)

@@ -21,9 +21,9 @@ internal sealed class PageContent
     /// <summary>Linhas que pertenciam a cabeçalho/rodapé/marca d'água e saíram do corpo.</summary>
     public List<LineInfo> Removed { get; } = [];
 
-    public List<Models.ExtractedImage> Images { get; init; } = [];
+    public List<ExtractedImage> Images { get; init; } = [];
 
-    public List<Models.ExtractedShape> Shapes { get; init; } = [];
+    public List<ExtractedShape> Shapes { get; init; } = [];
 
     public List<ExtractedWord> Words { get; init; } = [];
 }

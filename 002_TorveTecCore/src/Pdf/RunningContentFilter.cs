@@ -216,7 +216,7 @@ internal static partial class RunningContentFilter
         {
             // Images are counted per page, not per occurrence, so a logo repeated twice on one
             // page counts once.
-            foreach (Models.ExtractedImage image in page.Images.Where(i => i.Top <= page.Height * HeaderBand).DistinctBy(i => Hash(i.Bytes)))
+            foreach (ExtractedImage image in page.Images.Where(i => i.Top <= page.Height * HeaderBand).DistinctBy(i => Hash(i.Bytes)))
             {
                 string hash = Hash(image.Bytes);
                 counts[hash] = counts.TryGetValue(hash, out RepeatedLogo? existing)
@@ -247,5 +247,5 @@ internal static partial class RunningContentFilter
     [GeneratedRegex(@"\s{2,}")]
     private static partial Regex CollapseSpaces();
 
-    private sealed record RepeatedLogo(string Hash, Models.ExtractedImage Image, int Count);
+    private sealed record RepeatedLogo(string Hash, ExtractedImage Image, int Count);
 }

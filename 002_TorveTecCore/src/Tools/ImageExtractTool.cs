@@ -75,11 +75,9 @@ public sealed class ImageExtractTool : PdfTool<ImageExtractRequest>
         IReadOnlyList<FoundImage> chosen;
         if (request.Selected.Count > 0)
         {
-            var picked = new List<FoundImage>();
             // Ids that match nothing are silently ignored, and the output keeps the document
             // order, not the order of Selected.
-            picked.AddRange(found.Where(image => request.Selected.Contains(image.Id)));
-            chosen = picked;
+            chosen = [.. found.Where(image => request.Selected.Contains(image.Id))];
         }
         else
         {

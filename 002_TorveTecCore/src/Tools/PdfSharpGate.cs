@@ -29,11 +29,9 @@ internal static class PdfSharpGate
         }
         catch (PdfReaderException exception) when (LooksEncrypted(exception))
         {
-            Exception translated = string.IsNullOrEmpty(password)
+            throw string.IsNullOrEmpty(password)
                 ? new PdfPasswordRequiredException()
                 : new PdfIncorrectPasswordException();
-
-            throw translated;
         }
         catch (Exception exception) when (
             exception is not PdfConversionException && exception is not OperationCanceledException)

@@ -250,11 +250,11 @@ public static class CompareReportPdfWriter
         // Registering the dictionary through Internals makes the document write
         // it and assign a reference number before the xref table is built.
         document.Internals.AddObject(annotation);
-        var annots = ((PdfDictionary)page).Elements.GetArray("/Annots");
+        var annots = page.Elements.GetArray("/Annots");
         if (annots is null)
         {
             annots = new PdfArray(document);
-            ((PdfDictionary)page).Elements["/Annots"] = annots;
+            page.Elements["/Annots"] = annots;
         }
         // An existing /Annots array is extended, not replaced, so annotations already present in
         // the newer document are preserved.
