@@ -345,24 +345,24 @@ public static class CompareReportPdfWriter
     /// </summary>
     private sealed class CoverPainter
     {
-        private double width;
-        private string regularFont;
-        private string boldFont;
+        private readonly double _width;
+        private readonly string _regularFont;
+        private readonly string _boldFont;
         private readonly StringBuilder _operators;
         private double _y;
 
         public CoverPainter(double width, double height, string regularFont, string boldFont)
         {
-            this.width = width;
-            this.regularFont = regularFont;
-            this.boldFont = boldFont;
+            _width = width;
+            _regularFont = regularFont;
+            _boldFont = boldFont;
             _operators = new StringBuilder();
             // Layout runs from the top down: _y starts one margin below the top edge, and each
             // element lowers it.
             _y = height - Margin;
         }
 
-        private double Usable => width - Margin - 56;
+        private double Usable => _width - 2 * Margin;
 
         public void Label(string text) => Write(text, 8, bold: false, gray: 0.55, after: 14, tracking: true);
 
@@ -382,7 +382,7 @@ public static class CompareReportPdfWriter
             // Field values start at a fixed 142-point column so that the values line up beneath
             // one another whatever the label length.
             double left = 142;
-            foreach (string line in Wrap(value, size, bold: false, width - Margin - left))
+            foreach (string line in Wrap(value, size, bold: false, _width - Margin - left))
             {
                 Text(line, left, _y, size, bold: false, gray: 0.15);
                 _y -= size + 3;
@@ -399,7 +399,7 @@ public static class CompareReportPdfWriter
             // The value is measured so it can be right-aligned against the right margin; total
             // rows are measured bold because they are drawn bold.
             double measured = Base14Text.MeasureEm(printed, WatermarkTypeface.Sans, total) * size;
-            Text(printed, width - Margin - measured, _y, size, bold: total, gray: gray);
+            Text(printed, _width - Margin - measured, _y, size, bold: total, gray: gray);
             _y -= size + 7;
             if (header || total)
             {
@@ -433,7 +433,7 @@ public static class CompareReportPdfWriter
             _operators
                 .Append(PdfObjects.FormatNumber(gray)).Append(" G 0.5 w ")
                 .Append(PdfObjects.FormatNumber(Margin)).Append(' ').Append(PdfObjects.FormatNumber(_y + 10)).Append(" m ")
-                .Append(PdfObjects.FormatNumber(width - Margin)).Append(' ').Append(PdfObjects.FormatNumber(_y + 10)).Append(" l S\n");
+                .Append(PdfObjects.FormatNumber(_width - Margin)).Append(' ').Append(PdfObjects.FormatNumber(_y + 10)).Append(" l S\n");
         }
 
         private void Text(string text, double x, double y, double size, bool bold, double gray, bool tracking = false)
@@ -447,7 +447,7 @@ public static class CompareReportPdfWriter
             string literal = Encoding.Latin1.GetString(Base14Text.Literal(text));
             _operators
                 .Append("BT ").Append(PdfObjects.FormatNumber(gray)).Append(" g /")
-                .Append(bold ? boldFont : regularFont).Append(' ').Append(PdfObjects.FormatNumber(size)).Append(" Tf ");
+                .Append(bold ? _boldFont : _regularFont).Append(' ').Append(PdfObjects.FormatNumber(size)).Append(" Tf ");
             // Character spacing is text state that the next BT keeps, so every text sets its own:
             // the tracked label's spacing would otherwise run on into untracked text.
             _operators.Append(tracking ? "1.2 Tc " : "0 Tc ");
