@@ -9,8 +9,8 @@ using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
 using PdfSharp.Pdf.Security;
 
-namespace TorveTec.Core.Tools
-{
+namespace TorveTec.Core.Tools;
+
 /// <summary>
 /// Protege un PDF con contraseña.
 /// </summary>
@@ -20,7 +20,7 @@ public sealed class EncryptTool : PdfTool<EncryptRequest>
     public override PdfToolKind Kind => PdfToolKind.Encrypt;
 
     /// <inheritdoc />
-    protected override async Task<ToolResult> RunAsync(EncryptRequest request, IProgress<double> progress, CancellationToken cancellationToken)
+    protected override async Task<ToolResult> RunAsync(EncryptRequest request, IProgress<double>? progress, CancellationToken cancellationToken)
     {
         // An empty open password is rejected before any work starts, so the output never ends up
         // encrypted with a blank user password.
@@ -127,5 +127,4 @@ public sealed class EncryptTool : PdfTool<EncryptRequest>
         {
         }
     }
-}
 }

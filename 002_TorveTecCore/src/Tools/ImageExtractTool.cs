@@ -13,8 +13,8 @@ using UglyToad.PdfPig;
 using UglyToad.PdfPig.Content;
 using UglyToad.PdfPig.Exceptions;
 
-namespace TorveTec.Core.Tools
-{
+namespace TorveTec.Core.Tools;
+
 /// <summary>
 /// Imagen incrustada localizada en el documento, ya decodificada y normalizada.
 /// </summary>
@@ -63,7 +63,7 @@ public sealed class ImageExtractTool : PdfTool<ImageExtractRequest>
         => Task.Run(() => Find(request, progress, cancellationToken), cancellationToken);
 
     /// <inheritdoc />
-    protected override async Task<ToolResult> RunAsync(ImageExtractRequest request, IProgress<double> progress, CancellationToken cancellationToken)
+    protected override async Task<ToolResult> RunAsync(ImageExtractRequest request, IProgress<double>? progress, CancellationToken cancellationToken)
     {
         var clock = Stopwatch.StartNew();
 
@@ -237,5 +237,4 @@ public sealed class ImageExtractTool : PdfTool<ImageExtractRequest>
             throw new PdfDamagedException(ex);
         }
     }
-}
 }
