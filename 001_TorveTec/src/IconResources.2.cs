@@ -8,42 +8,42 @@ public partial class IconResources
 {
     private partial class IconBuilders
     {
-        public static object BuildBlueDocumentIcon(IServiceProvider services)
+        public static object BuildRotateLeftIcon(IServiceProvider services)
             => BuildIcon(services,
                 ("IcoPaper", "M7,9 H18 V21 H7 Z"),
                 ("IcoPaperEdge", "M8.6,12 H16.4 V13 H8.6 Z M8.6,14.6 H16.4 V15.6 H8.6 Z M8.6,17.2 H14 V18.2 H8.6 Z"),
                 ("IcoBlue", "M12,2 A7,7 0 0 0 5,9 H7.4 A4.6,4.6 0 0 1 12,4.4 Z M5,9 H2.6 L6.2,13 L9.8,9 Z"));
 
         /// <summary>
-        /// Mirror of the blue document icon: the paper shifts one unit left and the rotate arrow
+        /// Mirror of the rotate-left icon: the paper shifts one unit left and the rotate arrow
         /// curves the opposite way.
         /// </summary>
-        public static object BuildBlueDocumentAltIcon(IServiceProvider services)
+        public static object BuildRotateRightIcon(IServiceProvider services)
             => BuildIcon(services,
                 ("IcoPaper", "M6,9 H17 V21 H6 Z"),
                 ("IcoPaperEdge", "M7.6,12 H15.4 V13 H7.6 Z M7.6,14.6 H15.4 V15.6 H7.6 Z M7.6,17.2 H13 V18.2 H7.6 Z"),
                 ("IcoBlue", "M12,2 A7,7 0 0 1 19,9 H16.6 A4.6,4.6 0 0 0 12,4.4 Z M19,9 H21.4 L17.8,13 L14.2,9 Z"));
 
-        public static object BuildGreenDownIcon(IServiceProvider services)
+        public static object BuildMoveBeforeIcon(IServiceProvider services)
             => BuildIcon(services,
                 ("IcoPaper", "M9,11 H20 V21 H9 Z"),
                 ("IcoPaperEdge", "M10.6,13.6 H18.4 V14.6 H10.6 Z M10.6,16.2 H18.4 V17.2 H10.6 Z"),
                 ("IcoGreen", "M5,2.6 L9.4,8 H6.2 V15 H3.8 V8 H0.6 Z"));
 
-        public static object BuildGreenUpIcon(IServiceProvider services)
+        public static object BuildMoveAfterIcon(IServiceProvider services)
             => BuildIcon(services,
                 ("IcoPaper", "M9,3 H20 V13 H9 Z"),
                 ("IcoPaperEdge", "M10.6,5.6 H18.4 V6.6 H10.6 Z M10.6,8.2 H18.4 V9.2 H10.6 Z"),
                 ("IcoGreen", "M5,21.4 L0.6,16 H3.8 V9 H6.2 V16 H9.4 Z"));
 
-        public static object BuildRedCancelIcon(IServiceProvider services)
+        public static object BuildMarkDeleteIcon(IServiceProvider services)
             => BuildIcon(services,
                 ("IcoPaper", "M4,3 H15 V21 H4 Z"),
                 ("IcoPaperEdge", "M5.6,6 H13.4 V7 H5.6 Z M5.6,8.6 H13.4 V9.6 H5.6 Z M5.6,11.2 H11 V12.2 H5.6 Z"),
                 ("IcoRed", "M16.4,12.6 A5.4,5.4 0 1 1 16.4,23.4 A5.4,5.4 0 1 1 16.4,12.6 Z"),
                 ("IcoPaper", "M14.4,15.6 L16.4,17.4 L18.4,15.6 L19.6,16.8 L17.8,18.6 L19.6,20.4 L18.4,21.6 L16.4,19.8 L14.4,21.6 L13.2,20.4 L15,18.6 L13.2,16.8 Z"));
 
-        public static object BuildGreenCheckIcon(IServiceProvider services)
+        public static object BuildUnmarkIcon(IServiceProvider services)
             => BuildIcon(services,
                 ("IcoPaper", "M4,3 H15 V21 H4 Z"),
                 ("IcoPaperEdge", "M5.6,6 H13.4 V7 H5.6 Z M5.6,8.6 H13.4 V9.6 H5.6 Z M5.6,11.2 H11 V12.2 H5.6 Z"),
@@ -80,7 +80,7 @@ public partial class IconResources
         {
             var group = new DrawingGroup();
             // Layers are drawn in array order, each over the previous one, so order matters: the
-            // final IcoPaper layer of the cancel and check icons paints the cross or tick on top
+            // final IcoPaper layer of the mark-delete and unmark icons paints the cross or tick on top
             // of the coloured disc.
             foreach (var (brushKey, pathData) in layers)
             {

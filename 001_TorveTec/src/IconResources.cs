@@ -14,7 +14,7 @@ public partial class IconResources
         /// each sheet's header strip and lines sit on top of its page, and the arrow comes last so
         /// it overlaps both sheets.
         /// </summary>
-        public static object BuildDocumentExportIcon(IServiceProvider services)
+        public static object BuildMergeIcon(IServiceProvider services)
         {
             var group = new DrawingGroup();
             group.Children.Add(ResourceLayer(services, "IcoPaper", "M2.5,2.5 H10 V12 H2.5 Z"));
@@ -27,7 +27,7 @@ public partial class IconResources
             return new DrawingImage { Drawing = group };
         }
 
-        public static object BuildBlueDiscPaperIcon(IServiceProvider services)
+        public static object BuildLanguageIcon(IServiceProvider services)
         {
             var group = new DrawingGroup();
             group.Children.Add(ResourceLayer(services, "IcoBlue", "M12,2 A10,10 0 1 1 12,22 A10,10 0 1 1 12,2 Z"));
@@ -44,7 +44,7 @@ public partial class IconResources
             return new DrawingImage { Drawing = group };
         }
 
-        public static object BuildAmberDiscInkIcon(IServiceProvider services)
+        public static object BuildThemeIcon(IServiceProvider services)
         {
             var group = new DrawingGroup();
             group.Children.Add(ResourceLayer(services, "IcoAmber", "M12,5.6 A6.4,6.4 0 1 1 12,18.4 A6.4,6.4 0 1 1 12,5.6 Z M11.2,1.6 H12.8 V4.2 H11.2 Z M11.2,19.8 H12.8 V22.4 H11.2 Z M1.6,11.2 H4.2 V12.8 H1.6 Z M19.8,11.2 H22.4 V12.8 H19.8 Z"));
@@ -55,7 +55,7 @@ public partial class IconResources
             return new DrawingImage { Drawing = group };
         }
 
-        public static object BuildBluePaperAlertIcon(IServiceProvider services)
+        public static object BuildAboutIcon(IServiceProvider services)
         {
             var group = new DrawingGroup();
             group.Children.Add(ResourceLayer(services, "IcoBlue", "M12,2 A10,10 0 1 1 12,22 A10,10 0 1 1 12,2 Z"));
@@ -63,7 +63,7 @@ public partial class IconResources
             return new DrawingImage { Drawing = group };
         }
 
-        public static object BuildPaperGreenArrowIcon(IServiceProvider services)
+        public static object BuildConvertIcon(IServiceProvider services)
         {
             var group = new DrawingGroup();
             group.Children.Add(ResourceLayer(services, "IcoPaper", "M4,2 H13 L17,6 V18 H4 Z"));
@@ -72,7 +72,7 @@ public partial class IconResources
             return new DrawingImage { Drawing = group };
         }
 
-        public static object BuildWordDocumentIcon(IServiceProvider services)
+        public static object BuildWordIcon(IServiceProvider services)
         {
             var group = new DrawingGroup();
             group.Children.Add(ResourceLayer(services, "IcoPaper", "M4,2 H14 L19,7 V22 H4 Z"));

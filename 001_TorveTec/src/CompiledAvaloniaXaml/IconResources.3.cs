@@ -13,7 +13,7 @@ namespace CompiledAvaloniaXaml
             /// header band and set of text lines must come after its page fill, or the page would
             /// cover them.
             /// </summary>
-            public static object BuildDocumentIcon(IServiceProvider sp)
+            public static object BuildSplitIcon(IServiceProvider sp)
             {
                 // Every brush is resolved once through the passed provider when the image is
                 // built. A resource that is not an IBrush turns into null through the as cast, and
@@ -72,7 +72,7 @@ namespace CompiledAvaloniaXaml
             /// Draws a page with a curved arrow over its upper right corner and a small upward
             /// arrow on its left.
             /// </summary>
-            public static object BuildClockIcon(IServiceProvider sp)
+            public static object BuildRotateIcon(IServiceProvider sp)
             {
                 // The blue arrow is listed after the page and its lines, so it paints on top where
                 // they overlap.
@@ -114,7 +114,7 @@ namespace CompiledAvaloniaXaml
             /// <summary>
             /// Draws a page with a red bin overlapping its lower right.
             /// </summary>
-            public static object BuildDocumentEditIcon(IServiceProvider sp)
+            public static object BuildDeletePagesIcon(IServiceProvider sp)
             {
                 // The two slats use the paper brush and are listed after the red body, so they
                 // show as light cut-outs in the bin. Moving them earlier would hide them.
@@ -154,7 +154,7 @@ namespace CompiledAvaloniaXaml
             /// <summary>
             /// Draws a page with a folded corner and a pencil laid diagonally across it.
             /// </summary>
-            public static object BuildPencilIcon(IServiceProvider sp)
+            public static object BuildWatermarkIcon(IServiceProvider sp)
             {
                 // The pencil is listed last so it covers the text lines beneath it.
                 return new DrawingImage

@@ -7,119 +7,119 @@ namespace CompiledAvaloniaXaml {
     public partial class IconResources {
         
         private partial class IconBuilders {
-            public static object BuildSlateBrush(global::System.IServiceProvider ctx) {
+            public static object BuildInkBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4281023061) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildWhiteBrush(global::System.IServiceProvider ctx) {
+            public static object BuildPaperBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4294967295) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildMistBrush(global::System.IServiceProvider ctx) {
+            public static object BuildPaperEdgeBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4291285214) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildCloudBrush(global::System.IServiceProvider ctx) {
+            public static object BuildAmberBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4293957135) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildInkBrush(global::System.IServiceProvider ctx) {
+            public static object BuildBlueBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4281043160) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildCharcoalBrush(global::System.IServiceProvider ctx) {
+            public static object BuildGreenBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4281245515) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildPearlBrush(global::System.IServiceProvider ctx) {
+            public static object BuildRedBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4292234053) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildPewterBrush(global::System.IServiceProvider ctx) {
+            public static object BuildGreyBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4287075496) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildGraphiteBrush(global::System.IServiceProvider ctx) {
+            public static object BuildIndigoBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4284176329) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildSteelBrush(global::System.IServiceProvider ctx) {
+            public static object BuildSlateBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4284115846) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildAzureBrush(global::System.IServiceProvider ctx) {
+            public static object BuildSlateSoftBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(2354736006) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildSkyBrush(global::System.IServiceProvider ctx) {
+            public static object BuildIndigoSoftBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(2354796489) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildForestBrush(global::System.IServiceProvider ctx) {
+            public static object BuildWordBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4281030554) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildMossBrush(global::System.IServiceProvider ctx) {
+            public static object BuildExcelBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4280382278) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildSageBrush(global::System.IServiceProvider ctx) {
+            public static object BuildPowerPointBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4291051036) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildOatBrush(global::System.IServiceProvider ctx) {
+            public static object BuildHtmlBrush(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 return new global::Avalonia.Media.SolidColorBrush { Color = global::Avalonia.Media.Color.FromUInt32(4293152038) };
                 #pragma warning restore 0618
             }
             
-            public static object BuildAmberDocumentIcon(global::System.IServiceProvider ctx) {
+            public static object BuildOpenIcon(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 global::Avalonia.Media.DrawingImage __avalonia_compiled_1;
@@ -232,7 +232,7 @@ namespace CompiledAvaloniaXaml {
                 return __avalonia_compiled_1;
             }
             
-            public static object BuildRedDocumentIcon(global::System.IServiceProvider ctx) {
+            public static object BuildPdfIcon(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 global::Avalonia.Media.DrawingImage __avalonia_compiled_24;
@@ -366,7 +366,7 @@ namespace CompiledAvaloniaXaml {
                 return __avalonia_compiled_24;
             }
             
-            public static object BuildGreyDocumentIcon(global::System.IServiceProvider ctx) {
+            public static object BuildRemoveIcon(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 global::Avalonia.Media.DrawingImage __avalonia_compiled_53;
@@ -526,7 +526,7 @@ namespace CompiledAvaloniaXaml {
                 return __avalonia_compiled_53;
             }
             
-            public static object BuildBlueDocumentIcon2(global::System.IServiceProvider ctx) {
+            public static object BuildPrintIcon(global::System.IServiceProvider ctx) {
                 global::System.IServiceProvider parentContext = ctx;
                 #pragma warning disable 0618
                 global::Avalonia.Media.DrawingImage __avalonia_compiled_88;

@@ -9,7 +9,7 @@ namespace CompiledAvaloniaXaml
     {
         private partial class IconBuilders
         {
-            public static object BuildGreenPaperIcon(IServiceProvider serviceProvider)
+            public static object BuildLockIcon(IServiceProvider serviceProvider)
             {
                 // The final IcoPaper shape is drawn after the green badge so it shows in the paper
                 // colour on top of the badge.
@@ -21,9 +21,9 @@ namespace CompiledAvaloniaXaml
                     CreateResourceDrawing(serviceProvider, "IcoPaper", "M13.2,16.8 H14.8 V19.8 H13.2 Z"));
             }
 
-            public static object BuildAmberPaperIcon(IServiceProvider serviceProvider)
+            public static object BuildUnlockIcon(IServiceProvider serviceProvider)
             {
-                // This uses the same layering as the green icon, but the badge is wider and placed
+                // This uses the same layering as the lock icon, but the badge is wider and placed
                 // differently, and the grey arc is cut shorter.
                 return CreateIconImage(
                     CreateResourceDrawing(serviceProvider, "IcoPaper", "M4,2 H13 L17,6 V13 H4 Z"),
@@ -33,7 +33,7 @@ namespace CompiledAvaloniaXaml
                     CreateResourceDrawing(serviceProvider, "IcoPaper", "M11.2,16 H12.8 V19.4 H11.2 Z"));
             }
 
-            public static object BuildBluePaperIcon(IServiceProvider serviceProvider)
+            public static object BuildImagesIcon(IServiceProvider serviceProvider)
             {
                 // The fixed-colour square sits between the blue frame and the green and amber
                 // shapes. It does not follow the theme resources, unlike every other layer.
@@ -50,13 +50,13 @@ namespace CompiledAvaloniaXaml
                     CreateResourceDrawing(serviceProvider, "IcoAmber", "M11.6,12.6 A1.4,1.4 0 1 1 11.6,15.4 A1.4,1.4 0 1 1 11.6,12.6 Z"));
             }
 
-            public static object BuildGreyArrowIcon(IServiceProvider serviceProvider)
+            public static object BuildBackIcon(IServiceProvider serviceProvider)
             {
                 return CreateIconImage(
                     CreateResourceDrawing(serviceProvider, "IcoGrey", "M10.6,4 L12.4,5.8 L7.2,11 H20 V13 H7.2 L12.4,18.2 L10.6,20 L3,12.4 Z"));
             }
 
-            public static object BuildHtmlPaperIcon(IServiceProvider serviceProvider)
+            public static object BuildHtmlIcon(IServiceProvider serviceProvider)
             {
                 // The IcoPaper shape is drawn last so it sits on top of the IcoHtml block.
                 return CreateIconImage(
