@@ -19,10 +19,10 @@ namespace CompiledAvaloniaXaml
         /// selectors in <see cref="BuildSharedStyles"/>, and every value is set at template
         /// priority so those style rules can override it.
         /// </summary>
-        private static class XamlClosure_5
+        private static class RadioButtonTemplates
         {
             /// <summary>Tab: an underlined strip around the content.</summary>
-            public static object Build_1(IServiceProvider serviceProvider)
+            public static object BuildTab(IServiceProvider serviceProvider)
             {
                 var content = Presenter("TabContent");
                 content.Bind(ContentPresenter.ForegroundProperty, content.GetResourceObservable("DravonixTextSecondary"), BindingPriority.Template);
@@ -35,7 +35,7 @@ namespace CompiledAvaloniaXaml
             }
 
             /// <summary>Chip: a rounded pill with the content as its label.</summary>
-            public static object Build_2(IServiceProvider serviceProvider)
+            public static object BuildChip(IServiceProvider serviceProvider)
             {
                 var text = new TextBlock { Name = "PillText" };
                 text.Bind(TextBlock.TextProperty, new TemplateBinding(ContentControl.ContentProperty)
@@ -47,7 +47,7 @@ namespace CompiledAvaloniaXaml
             }
 
             /// <summary>Swatch: a rounded box that presents any content.</summary>
-            public static object Build_3(IServiceProvider serviceProvider) =>
+            public static object BuildSwatch(IServiceProvider serviceProvider) =>
                 Pill(Presenter(null), new CornerRadius(6), new Thickness(8, 4, 8, 4));
 
             private static ContentPresenter Presenter(string? name)

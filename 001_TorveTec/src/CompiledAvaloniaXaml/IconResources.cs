@@ -88,7 +88,7 @@ namespace CompiledAvaloniaXaml
             styles.Add(CreateStyle(Of<RadioButton>().Class("tab"),
                 Set(TemplatedControl.TemplateProperty, new ControlTemplate
                 {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlClosure_5.Build_1, serviceProvider)
+                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(RadioButtonTemplates.BuildTab, serviceProvider)
                 })));
 
             // Tabs, chips and swatches name parts inside their templates (Tab, TabContent, Pill,
@@ -117,7 +117,7 @@ namespace CompiledAvaloniaXaml
             styles.Add(CreateStyle(Of<RadioButton>().Class("chip"),
                 Set(TemplatedControl.TemplateProperty, new ControlTemplate
                 {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlClosure_5.Build_2, serviceProvider)
+                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(RadioButtonTemplates.BuildChip, serviceProvider)
                 })));
 
             // A subtle fill keeps the accent-coloured label readable in both themes.
@@ -137,7 +137,7 @@ namespace CompiledAvaloniaXaml
             styles.Add(CreateStyle(Of<RadioButton>().Class("swatch"),
                 Set(TemplatedControl.TemplateProperty, new ControlTemplate
                 {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(XamlClosure_5.Build_3, serviceProvider)
+                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<Control>(RadioButtonTemplates.BuildSwatch, serviceProvider)
                 })));
 
             styles.Add(CreateStyle(Of<RadioButton>().Class("swatch").Class(":checked").Template().OfType(typeof(Border)).Name("Pill"),

@@ -17,8 +17,8 @@ public partial class OverlayHost : UserControl
     public OverlayHost(MainViewModel vm)
     {
         InitializeComponent();
-        Licenses.ItemTemplate = new FuncDataTemplate<LicenseEntry>((_, _) => (Control)XamlBuilders.BuildGridRoot(null!));
-        Notes.ItemTemplate = new FuncDataTemplate<string>((_, _) => (Control)XamlBuilders.BuildTextBlockRoot(null!));
+        Licenses.ItemTemplate = new FuncDataTemplate<LicenseEntry>((_, _) => (Control)XamlBuilders.BuildLicenseRow(null!));
+        Notes.ItemTemplate = new FuncDataTemplate<string>((_, _) => (Control)XamlBuilders.BuildNoteLine(null!));
         // Set after InitializeComponent so compiled bindings to MainViewModel resolve against the
         // injected instance.
         DataContext = vm;

@@ -13,7 +13,7 @@ namespace TorveTec.App.Views;
 
 public partial class OverlayHost : UserControl {
   private static class XamlBuilders {
-    public static object BuildGridRoot(IServiceProvider serviceProvider) {
+    public static object BuildLicenseRow(IServiceProvider serviceProvider) {
       // The licence column sizes to its text, and the name takes the remaining width.
       var grid = new Grid {
         ColumnDefinitions = new ColumnDefinitions("*,Auto"),
@@ -36,7 +36,7 @@ public partial class OverlayHost : UserControl {
       return grid;
     }
 
-    public static object BuildTextBlockRoot(IServiceProvider serviceProvider) {
+    public static object BuildNoteLine(IServiceProvider serviceProvider) {
       var text = new TextBlock {
         Margin = new Thickness(0, 2, 0, 2),
         TextWrapping = TextWrapping.Wrap

@@ -11,7 +11,7 @@ public partial class ToolsPane : UserControl
 {
     private partial class XamlViewBuilder
     {
-        public static object BuildRootPanel(System.IServiceProvider provider)
+        public static object BuildSplitForm(System.IServiceProvider provider)
         {
             // Builds the split-settings section in code: four mode radio buttons in a card, an
             // input panel for the range mode and one for the every-N mode; the pane shows the plan. All

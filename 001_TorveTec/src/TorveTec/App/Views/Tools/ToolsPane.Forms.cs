@@ -16,7 +16,7 @@ public partial class ToolsPane : UserControl
     private partial class XamlViewBuilder
     {
         /// <summary>The Pages and Delete pages form: rotation, order, marks, the typed list and blank-page detection.</summary>
-        public static object Build_2(System.IServiceProvider provider) => new StackPanel
+        public static object BuildPageEditorForm(System.IServiceProvider provider) => new StackPanel
         {
             Spacing = 12,
             Children =
@@ -64,7 +64,7 @@ public partial class ToolsPane : UserControl
         };
 
         /// <summary>The Watermark form: text or image, look, rotation, position, layer and pages.</summary>
-        public static object Build_3(System.IServiceProvider provider) => new StackPanel
+        public static object BuildWatermarkForm(System.IServiceProvider provider) => new StackPanel
         {
             Spacing = 12,
             Children =
@@ -175,7 +175,7 @@ public partial class ToolsPane : UserControl
         };
 
         /// <summary>The Decrypt form: the document's password.</summary>
-        public static object Build_9(System.IServiceProvider provider) => new StackPanel
+        public static object BuildDecryptForm(System.IServiceProvider provider) => new StackPanel
         {
             Spacing = 5,
             Children =
@@ -186,7 +186,7 @@ public partial class ToolsPane : UserControl
         };
 
         /// <summary>The Extract images form: the minimum size, search again, and select all or none.</summary>
-        public static object Build_10(System.IServiceProvider provider) => new StackPanel
+        public static object BuildImageForm(System.IServiceProvider provider) => new StackPanel
         {
             Spacing = 8,
             Children =

@@ -65,12 +65,12 @@ public partial class ToolsPane : UserControl
         // view by its runtime type, and a type with no matching template gets no settings view
         // from them.
         toolContent.Bind(ContentControl.ContentProperty, new Binding("Active"));
-        toolContent.DataTemplates.Add(new FuncDataTemplate<SplitPanel>((_, _) => (Control)XamlViewBuilder.BuildRootPanel(serviceProvider)));
-        toolContent.DataTemplates.Add(new FuncDataTemplate<PageEditorPanel>((_, _) => (Control)XamlViewBuilder.Build_2(serviceProvider)));
-        toolContent.DataTemplates.Add(new FuncDataTemplate<WatermarkPanel>((_, _) => (Control)XamlViewBuilder.Build_3(serviceProvider)));
+        toolContent.DataTemplates.Add(new FuncDataTemplate<SplitPanel>((_, _) => (Control)XamlViewBuilder.BuildSplitForm(serviceProvider)));
+        toolContent.DataTemplates.Add(new FuncDataTemplate<PageEditorPanel>((_, _) => (Control)XamlViewBuilder.BuildPageEditorForm(serviceProvider)));
+        toolContent.DataTemplates.Add(new FuncDataTemplate<WatermarkPanel>((_, _) => (Control)XamlViewBuilder.BuildWatermarkForm(serviceProvider)));
         toolContent.DataTemplates.Add(new FuncDataTemplate<EncryptPanel>((_, _) => XamlViewBuilder.BuildPasswordProtectionForm()));
-        toolContent.DataTemplates.Add(new FuncDataTemplate<DecryptPanel>((_, _) => (Control)XamlViewBuilder.Build_9(serviceProvider)));
-        toolContent.DataTemplates.Add(new FuncDataTemplate<ImagePanel>((_, _) => (Control)XamlViewBuilder.Build_10(serviceProvider)));
+        toolContent.DataTemplates.Add(new FuncDataTemplate<DecryptPanel>((_, _) => (Control)XamlViewBuilder.BuildDecryptForm(serviceProvider)));
+        toolContent.DataTemplates.Add(new FuncDataTemplate<ImagePanel>((_, _) => (Control)XamlViewBuilder.BuildImageForm(serviceProvider)));
         root.Children.Add(toolContent);
 
         var errorText = new TextBlock { TextWrapping = TextWrapping.Wrap };
