@@ -6,7 +6,7 @@ using TorveTec.Core.Compare.Models;
 namespace TorveTec.App.ViewModels.Compare;
 
 /// <summary>
-/// One row of the change list. D.4.5 gives the row its meaning in colour,
+/// One row of the change list. The row carries its meaning in colour,
 /// shape and text at once — never by colour alone — through the signs
 /// below and through <see cref="TypeLabel"/>.
 /// </summary>

@@ -6,8 +6,8 @@ namespace TorveTec.App.ViewModels.Compare;
 
 /// <summary>
 /// One loaded-or-not page of a side. The structure is full from the first
-/// layout; the raster arrives with virtualisation — the viewer/H.4.18 memory
-/// point.
+/// layout; the raster arrives with virtualisation, which keeps the viewer's
+/// memory down.
 /// </summary>
 public sealed partial class ComparePageSlot : ObservableObject
 {
@@ -68,7 +68,7 @@ public sealed partial class ComparePageSlot : ObservableObject
         DisplayHeight = Math.Max(Math.Round(PageHeight * scale), 1);
     }
 
-    /// <summary>Drops the raster further below the keep-window (H.4.18).</summary>
+    /// <summary>Drops the raster further below the keep-window.</summary>
     public void Unload()
     {
         Preview = null;
