@@ -44,9 +44,8 @@ public sealed class UpdateService : IUpdateService, IDisposable
         string? skippedVersion,
         CancellationToken cancellationToken = default)
     {
-        var host = Host;
         // Hosts that don't check for updates return null without touching the network.
-        if (!host.ChecksForUpdates)
+        if (!Host.ChecksForUpdates)
         {
             return null;
         }
@@ -64,7 +63,7 @@ public sealed class UpdateService : IUpdateService, IDisposable
             {
                 return null;
             }
-            return UpdateCheck.Decide(feed, installedVersion, host, skippedVersion);
+            return UpdateCheck.Decide(feed, installedVersion, Host, skippedVersion);
         }
         catch (Exception ex) when (
             ex is HttpRequestException

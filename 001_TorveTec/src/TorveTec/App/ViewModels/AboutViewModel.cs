@@ -4,12 +4,12 @@ using CommunityToolkit.Mvvm.ComponentModel;
 
 namespace TorveTec.App.ViewModels;
 
-/// <summary>One third-party component with its license — the AboutWindow's
-/// acknowledgements panel.</summary>
+/// <summary>One third-party component with its license — the About panel's
+/// acknowledgements.</summary>
 public sealed record LicenseEntry(string Component, string License);
 
 /// <summary>
-/// The data behind <see cref="Views.AboutWindow"/>: the author, links and the
+/// The data behind the About panel of <see cref="Views.OverlayHost"/>: the author, links and the
 /// system snapshot that makes support requests reproducible, plus the library acknowledgements.
 /// </summary>
 public sealed class AboutViewModel : ObservableObject

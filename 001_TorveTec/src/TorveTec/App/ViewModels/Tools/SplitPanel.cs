@@ -61,14 +61,7 @@ public sealed partial class SplitPanel(ToolsViewModel owner)
         }
     }
 
-    public override bool CanRun
-    {
-        get
-        {
-            var plan = TryPlan();
-            return plan is { Count: > 0 };
-        }
-    }
+    public override bool CanRun => TryPlan() is { Count: > 0 };
 
     protected override Task ExecuteAsync()
     {

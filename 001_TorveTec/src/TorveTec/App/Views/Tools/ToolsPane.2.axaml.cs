@@ -17,7 +17,7 @@ public partial class ToolsPane : UserControl
             // input panel for the range mode and one for the every-N mode; the pane shows the plan. All
             // bindings are path-based, so they resolve against whatever DataContext the returned
             // control inherits; the provider argument is not read here.
-            var root = new StackPanel
+            return new StackPanel
             {
                 Spacing = 12,
                 Children =
@@ -191,15 +191,13 @@ public partial class ToolsPane : UserControl
                                         // 500, and FormatString "0" hides decimals, so for example
                                         // typing 12.7 displays as 13 while the bound
                                         // EveryNPages receives whatever decimal the control
-                                        // holds. The bounds are parsed with the invariant culture
-                                        // so the same numbers apply under any UI locale. The fixed
-                                        // width of 118 keeps the star column for the unit label
-                                        // stable.
+                                        // holds. The fixed width of 118 keeps the star column for
+                                        // the unit label stable.
                                         [Grid.ColumnProperty] = 0,
                                         Width = 118,
-                                        Minimum = decimal.Parse("1", System.Globalization.CultureInfo.InvariantCulture),
-                                        Maximum = decimal.Parse("500", System.Globalization.CultureInfo.InvariantCulture),
-                                        Increment = decimal.Parse("1", System.Globalization.CultureInfo.InvariantCulture),
+                                        Minimum = 1,
+                                        Maximum = 500,
+                                        Increment = 1,
                                         FormatString = "0",
                                         [!NumericUpDown.ValueProperty] = new Binding("EveryNPages") { Mode = BindingMode.TwoWay }
                                     },
@@ -216,7 +214,6 @@ public partial class ToolsPane : UserControl
                     },
                 }
             };
-            return root;
         }
     }
 }
